@@ -113,15 +113,14 @@ public sealed class CFileManager {
 
         /// <summary>
         /// Returns names relative to the directory, with pFilter removed. The directory is
-        /// _basePath + pPath resolved against the working directory, without the Assets/Resources/
-        /// prefix LoadMap adds. Example: base "Data/", pPath "Maps", filter ".txt", file
-        /// "Data/Maps\m01.txt" becomes "/m01".
+        /// "Assets/Resources/" + _basePath + pPath, as LoadMap reads. Example: base "Data/", pPath
+        /// "Maps", filter ".txt", file "Assets/Resources/Data/Maps\m01.txt" becomes "/m01".
         /// </summary>
         public override string[] GetFileListInDirectory(string pPath, string pPatten,string pFilter)
         {
             if (pPath == null || pFilter == null) return null;
             string[] ret;
-            string path = _basePath + pPath;
+            string path = "Assets/Resources/" + _basePath + pPath;
             string target = pPatten + "*" + pFilter;
             try
             {
@@ -145,12 +144,12 @@ public sealed class CFileManager {
         }
 
         /// <summary>
-        /// Resolved against the working directory, like GetFileListInDirectory.
+        /// Looks under Assets/Resources/, like LoadMap and GetFileListInDirectory.
         /// </summary>
         public override bool IsExistFile(string path, string fileName)
         {
             if (path == null || fileName == null) return false;
-            return File.Exists((_basePath + path) + "/" + fileName);
+            return File.Exists("Assets/Resources/" + (_basePath + path) + "/" + fileName);
         }
 
         /// <summary>

@@ -1,13 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public interface IPhoneAnimtion
-{
-	void PlayAnimationPhoneOn();
-	void PlayAnimationPhoneOff();
-	CellPhone CallToAnotherCellPhone();
-}
-
 /// <summary>
 /// Phones work in pairs: each one forwards on and off to the other. Index 0 pairs with 1, and every
 /// other index pairs with 0.

@@ -848,7 +848,7 @@ public class ControlUIPanel : MonoBehaviour
     // cheat key
     public void CallUnlockAllLevel()
     {
-        SaveDataManager.GetInstance.UnLockAllData(needPopup: false);
+        SaveDataManager.GetInstance.UnLockAllData(isHappyEnding: false);
         // The game context is reloaded so the unlocked data shows without a restart.
         FindObjectOfType<GameContextWorker>().StartCoroutine("ReloadGame"); // reload gamecontext
     }

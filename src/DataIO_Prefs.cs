@@ -23,7 +23,7 @@ public class DataIO_Prefs : IDataIO
         // This writes preferences to disk immediately instead of waiting for the application to
         // quit.
         PlayerPrefs.Save();
-        return false;
+        return true;
     }
 
     public bool CheckDataExsits(string dataName)

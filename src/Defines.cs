@@ -8,6 +8,8 @@ public enum ZoomState
     NoZoom = 1,
     HalfZoom = 2,
     FullZoom = 3,
+    In = 4,
+    Out = 5,
 }
 
 /// <summary>
@@ -44,6 +46,17 @@ public enum CharacterState
     UseCostumeTeleportStart,
     UseCostumeTeleport,
     UseCostumeTeleportEnd,
+    Stand,
+    StandWait,
+    Normal,
+    Right,
+    Left,
+    Up,
+    Down,
+    Rope,
+    Lever,
+    Iron,
+    EnteredDoor,
 };
 
 public enum eWoodenDollMoveType
@@ -89,6 +102,11 @@ public enum HeroCostume
     SCIENTIST = 20006,
     MARINE = 20007,
     SPECIALAGENT = 20008,
+    PATIENT = 20009,
+    MASK = 20010,
+    PSYCHOPARTNER = 20011,
+    TRAVELER = 20012,
+    PORTER = 20013,
 }
 
 /// <summary>
@@ -187,7 +205,8 @@ public enum LanguageState
     German,
     Japanese,
     Spanish,
-    Portuguese
+    Portuguese,
+    English_US_Auger = Default,   // not chosen yet
 }
 
 public enum PanningEdge
@@ -209,4 +228,5 @@ public enum RoomWallType
     DoorGold = 5,
     DoorSilver = 6,
     DoorBronze = 7,
+    Normal = None,   // an open side
 }

@@ -11,6 +11,8 @@ public class FXFactory : MonoBehaviour {
 
     public GameObject[] RoomObjectEffects;
     public GameObject[] RoomEffects;
+    // Slots of RoomEffects that the numbered callers (0-6, 8-12, 14, 15) leave free.
+    public enum RoomEffectType { ExplosionSmoke = 7, UnlockGold = 16, UnlockSilver = 17, UnlockBronze = 18 }
     public GameObject[] InGameUIEffects;
     public GameObject[] MainMenuUIEffects;
 

@@ -148,7 +148,7 @@ public class InitNotice : MonoBehaviour {
       btnOK.enabled = false;
       btnCancel.enabled = false;
       dialogBox.text = gc.UIText.GetText(dialogBox.gameObject, UITextData.LIST.POPUP, 45);
-      titleBox.text = "\n" + gc.UIText.GetText(dialogBox.gameObject, UITextData.LIST.COMMON, 23);
+      titleBox.text = "\n" + gc.UIText.GetText(titleBox.gameObject, UITextData.LIST.COMMON, 23);
 
       _SelectDialogButton(1);
     }
@@ -158,7 +158,7 @@ public class InitNotice : MonoBehaviour {
       btnOK.enabled = true;
       btnCancel.enabled = true;
       dialogBox.text = gc.UIText.GetText(dialogBox.gameObject, UITextData.LIST.POPUP, 45);
-      titleBox.text = "\n" + gc.UIText.GetText(dialogBox.gameObject, UITextData.LIST.COMMON, 23);
+      titleBox.text = "\n" + gc.UIText.GetText(titleBox.gameObject, UITextData.LIST.COMMON, 23);
     }
   }
 

@@ -56,20 +56,19 @@ public class KeyHolder : MonoBehaviour {
 
 			if ( keyGold.activeSelf == false && character.IsGetKey(0) == true ) {
 				keyGold.SetActive(true);
-				// Every key effect is spawned at the gold key's position.
 				fxFactory.CreateKeyEffect(keyGold.transform.position, 0, 2);
 			}
 
 
 			if ( keySilver.activeSelf == false && character.IsGetKey(1) == true ) {
 				keySilver.SetActive(true);
-				fxFactory.CreateKeyEffect(keyGold.transform.position, 1, 2);
+				fxFactory.CreateKeyEffect(keySilver.transform.position, 1, 2);
 			}
 
 
 			if ( keyBronze.activeSelf == false && character.IsGetKey(2) == true ) {
 				keyBronze.SetActive(true);
-				fxFactory.CreateKeyEffect(keyGold.transform.position, 2, 2);
+				fxFactory.CreateKeyEffect(keyBronze.transform.position, 2, 2);
 			}
 		}
 	}

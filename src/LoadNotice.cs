@@ -124,7 +124,7 @@ public class LoadNotice : MonoBehaviour {
 		confirmBox.text = GC.UIText.GetText(confirmBox.gameObject, UITextData.LIST.COMMON, 1);
 		cancelBox.text = GC.UIText.GetText(cancelBox.gameObject, UITextData.LIST.COMMON, 2);
 		
-		titleBox.text = "\n" + GC.UIText.GetText(dialogBox.gameObject, UITextData.LIST.COMMON, 200);
+		titleBox.text = "\n" + GC.UIText.GetText(titleBox.gameObject, UITextData.LIST.COMMON, 200);
 
 
 		// DateTime.MinValue means there is no cloud save. Only a single centred OK-labelled button

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using DataState;
-using Sound;
 using UnityEngine;
 
 /// <summary>

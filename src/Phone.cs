@@ -1,5 +1,4 @@
 using UnityEngine;
-using HeadHunter;
 
 /// <summary>
 /// Links to the first phone in another room with the same phoneType; the link is two-way, so each

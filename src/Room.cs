@@ -23,6 +23,11 @@ public class Room : MonoBehaviour
         REMOTECONTROL = 3
     }
 
+    // Wall slots as GetWallType takes them: 0 up, 1 right, 2 down, 3 left (SetWallType).
+    public static class WallIndex { public const int Top = 0, Right = 1, Bottom = 2, Left = 3; }
+    public enum eWallType { Room_Up = 0, Room_Right = 1, Room_Down = 2, Room_Left = 3 }
+    public static class eWallStatusType { public const RoomWallType Type_Empty = RoomWallType.None; }
+
     public POINT goalPoint = POINT.zero;
 
     private bool helpView = true;

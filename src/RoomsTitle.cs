@@ -2,7 +2,6 @@ using DG.Tweening;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using UILocalize;
 
 /// <summary>
 /// Title-screen controller: slides the quit and option buttons, fades the title and subtitle,

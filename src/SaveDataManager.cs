@@ -29,8 +29,6 @@ public class SaveDataManager
 
     public string Picture
     {
-        // systemData is never assigned in the constructor, so this getter and every systemData
-        // call depend on the field being set before the call.
         get { return systemData.GetData(SystemData.DATATYPE.USER_PICTURE_URL); }
         set { systemData.SetData(SystemData.DATATYPE.USER_PICTURE_URL, value); }
     }
@@ -762,8 +760,10 @@ public class SaveDataManager
     private SaveDataManager()
     {
         gameData = new GamePlayData();
-        // Loads saved game data at construction. System data is not loaded here.
+        systemData = new SystemData();
+        // Loads saved game data and system data at construction.
         gameData.Load();
+        systemData.Load();
     }
     #endregion
 

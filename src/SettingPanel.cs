@@ -123,7 +123,7 @@ public class SettingPanel : MonoBehaviour
         }
     }
 
-    void OnMouseLeave()
+    void OnMouseExit()
     {
         if (m_btnCurrentFocused != null)
         {

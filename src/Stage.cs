@@ -1,7 +1,9 @@
 using UnityEngine;
-using ChipmunkProject;
+using static UnityEngine.Object;
 
 public class Stage : WoodenDollManager {
+    // A grid cell marked as holding a room already placed back (PlayStateManager); 0 is empty.
+    public enum RoomArrangeType { FIXED_ROOM = 1 }
     private EngineerRoomSelector m_RoomSelector;
 	private GameContext gc;
 
@@ -419,7 +421,7 @@ public class Stage : WoodenDollManager {
         SaveDataManager saveInst = SaveDataManager.GetInstance;
         saveInst.PlayData.OnStartStage(gc.ThemeLevel, gc.stageLevel);
 
-        clickedPoint = FindObjectOfType<ClickedPoint>();
+        clickedPoint = FindObjectOfType<GLOBAL.ClickedPoint>();
     }
 
     /// <summary>
@@ -1754,7 +1756,7 @@ public class Stage : WoodenDollManager {
 
     protected delegate void RoomsPlayInput();
     protected RoomsPlayInput HandleInput;
-    private ClickedPoint clickedPoint;
+    private GLOBAL.ClickedPoint clickedPoint;
     
     private Vector2 firstPressPos;
     private Vector2 secondPressPos;

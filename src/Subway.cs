@@ -1,5 +1,4 @@
 using UnityEngine;
-using HeadHunter;
 
 public class Subway : RoomObject
 {

@@ -99,6 +99,12 @@ public class SupportNotice : MonoBehaviour {
     }
 
 
+    // The back button closes the dialog the way Confirm does (ControlUIPanel sends it to every notice).
+    public void ClickBackButton()
+    {
+        ClickButton(btnOK.gameObject);
+    }
+
     /// <summary>
     /// Every button closes the dialog and returns the panel to SETTING, including Confirm and
     /// Cancel, which do nothing else.

@@ -2,6 +2,14 @@ using UnityEngine;
 
 public class Trophy : MonoBehaviour {
 
+	// The 21 trophies, 0..20 (TrophyData.RefreshTrophyGetState indexes the saved states by them).
+	public const int Royal_puzzle_player_1 = 0, Royal_puzzle_player_2 = 1, Royal_puzzle_player_3 = 2,
+		Royal_puzzle_player_4 = 3, Royal_puzzle_player_5 = 4, Royal_puzzle_player_6 = 5,
+		Golden_puzzler_1 = 6, Golden_puzzler_2 = 7, Golden_puzzler_3 = 8, Golden_puzzler_4 = 9,
+		Clumsy_Explorer = 10, I_dont_need_the_light = 11, Lets_play = 12, Designer = 13, Architect = 14,
+		Grim_Reaper_1 = 15, Grim_Reaper_2 = 16, Grim_Reaper_3 = 17, Grim_Reaper_4 = 18,
+		Happy_Ending = 19, Perfect_Ending = 20;
+
 	private bool isSelected = false;
 
 	private Vector3 originalPos;

@@ -14,7 +14,7 @@ public class UIPanelManager : MonoBehaviour, IQuitAction
 
     public virtual void Escape() { }
 
-    public void ActivateUiPanel(string panelName, bool setRecursive)
+    public void ActivateUiPanel(string panelName, bool setRecursive = false)
     {
         ActivateUiPanel(panelName, setRecursive, false);
     }

@@ -91,6 +91,8 @@ public class UITextData {
         POPUP,
         TIP
     }
+
+    public enum COMMON { UI_BACK = 17 }
     
     public string GetText(GameObject mine, LIST uiExistSpace, int index)
     {

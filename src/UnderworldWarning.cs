@@ -112,7 +112,7 @@ public class UnderworldWarning : MonoBehaviour {
 
         confirmBox.text = gameContext.UIText.GetText(confirmBox.gameObject, UITextData.LIST.COMMON, 1);
         cancelBox.text = gameContext.UIText.GetText(cancelBox.gameObject, UITextData.LIST.COMMON, 2);
-        titleBox.text = gameContext.UIText.GetText(dialogBox.gameObject, UITextData.LIST.POPUP, 46);
+        titleBox.text = gameContext.UIText.GetText(titleBox.gameObject, UITextData.LIST.POPUP, 46);
         dialogBox.text = gameContext.UIText.GetText(dialogBox.gameObject, UITextData.LIST.POPUP, 47);
 
         // With a gamepad, mouse input is off and Cancel starts highlighted, so a quick A press

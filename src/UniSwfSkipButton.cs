@@ -7,7 +7,7 @@ using pumpkin.swf;
 public class UniSwfSkipButton : MonoBehaviour
 {
 
-	private Stage stage;
+	private pumpkin.display.Stage stage;
 	private MovieClip btn;
 	private MovieClip skipText;
 

@@ -45,9 +45,9 @@ public class UsableItems
 
         IAPItem[] item = null;
 
-        // The first column is the stage and each theme uses six columns. Example: 13 values gives
-        // (13-1)/6 = 2 themes.
-        themeCount = (int)(csv.ValueMaxNum - 1) / 6;
+        // The first column is the stage and each theme uses eight columns. Example: 17 values gives
+        // (17-1)/8 = 2 themes.
+        themeCount = (int)(csv.ValueMaxNum - 1) / 8;
 
         do
         {

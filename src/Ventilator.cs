@@ -1,5 +1,4 @@
 using UnityEngine;
-using HeadHunter;
 
 /// <summary>
 /// Pairs with the first other-room ventilator of the same ventilatorType, the same way phones pair.

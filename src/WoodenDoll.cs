@@ -44,7 +44,7 @@ public class WoodenDoll : Enemy
 
 	IEnumerator Start()
 	{
-		base.Start();
+		StartCoroutine(base.Start());
 		IsNowMoving = false;
 		
 		controller = GetComponent<CharacterController>();
@@ -78,7 +78,7 @@ public class WoodenDoll : Enemy
 	/// <summary>
 	/// Stops updates and movement at once, but the object stays active until the delayed DisableGO.
 	/// </summary>
-	public void DisableGameObjectSoon(float disableAfter)
+	public void DisableGameObjectSoon(float disableAfter = 0f)
 	{
 		isAssembled = false;
 

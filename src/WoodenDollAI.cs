@@ -1,29 +1,5 @@
-using VELBEVEX.ADV;
-using VELBEVEX.UI;
 using UnityEngine;
 
-/// <summary>
-/// Values are declared in order from 0, so inserting a member shifts every later number.
-/// </summary>
-public enum eWoodenDollMoveType      //木偶娃娃移动功能类型
-{
-    MoveStop = 0 ,         //静止不动
-    MoveForward,           //前进新的相邻房间
-    MoveStartPartrol,      //开始巡逻
-    MoveStartTail,         //开始跟随
-    MoveOntailStep,
-    MoveAttackCurrent,          //索命一击 
-    MoveRegretToLast,      //悔棋返回上一个房间
-    MoveForwardMore,       //前进走动多步
-    MoveBackMove,          //后退走动多步
-    MoveBackMovePart1,     //后退走动第一部分
-    MoveBackMovePart2,     //后退走动第二部分
-    MoveMovingBehind,      //向后走动
-    MoveAttackBehind,      //回身攻击
-    MoveCutGrassMin,       //移动到草少的房间
-    MoveAttackCurrentCut,  //割草之后的索命
-    MoveForwardAnim        //新增的走路攻击
-};
 /// <summary>
 /// One queued doll move: its kind, how many steps, and the room to move into.
 /// </summary>

@@ -51,7 +51,7 @@ namespace GLOBAL
 			{
 				if (fingerRender.enabled)
 				{
-					GameField.Character mainCharacter = gc.stage.mainCharacter;
+					Character mainCharacter = gc.stage.mainCharacter;
 					// Once the character stops moving, the visible pointer begins fading out: step
 					// 3 each frame until alpha reaches 0.
 					if (mainCharacter != null && mainCharacter.State != CharacterState.Move)
@@ -91,7 +91,7 @@ namespace GLOBAL
 			
 			if (Physics.Raycast(ray_screenToWorld, out hit))
 			{
-				GameField.Room objRoom = hit.transform.gameObject.GetComponent<GameField.Room>();
+				Room objRoom = hit.transform.gameObject.GetComponent<Room>();
 				if (objRoom != null)
 				{
 					// Alpha 1 is the cue for ShowClickedPoint to restart the fade-in from 0 at
@@ -108,30 +108,30 @@ namespace GLOBAL
 					// them; the Y offsets lift it above each object type.
 					if (Physics.Raycast(ray_screenToWorld, out hit, 200f, 1 << LayerMask.NameToLayer("touchObject")))
 					{
-						GameField.RoomObject objRoomObject = hit.transform.gameObject.GetComponent<GameField.RoomObject>();
+						RoomObject objRoomObject = hit.transform.gameObject.GetComponent<RoomObject>();
 						if (objRoomObject != null)
 						{
 							Vector3 vObjPos_onScreen = Camera.main.WorldToScreenPoint(objRoomObject.transform.position);
 							Vector3 vObjPos_toWorld = uiCamera.ScreenToWorldPoint(vObjPos_onScreen);
 							switch (objRoomObject.GetObjectType())
 							{
-								case GameField.RoomObject.ObjectType.Bomb:
+								case RoomObject.ObjectType.Bomb:
 									toPos.x = vObjPos_toWorld.x;
 									toPos.y = vObjPos_toWorld.y + 5f; 
 									break;
-								case GameField.RoomObject.ObjectType.Closet:
+								case RoomObject.ObjectType.Closet:
 									toPos.x = vObjPos_toWorld.x;
 									toPos.y = vObjPos_toWorld.y + 15f;
 									break;
-								case GameField.RoomObject.ObjectType.Phone:
+								case RoomObject.ObjectType.Phone:
 									toPos.x = vObjPos_toWorld.x;
 									toPos.y = vObjPos_toWorld.y + 10f;
 									break;
-								case GameField.RoomObject.ObjectType.Magnetic:
+								case RoomObject.ObjectType.Magnetic:
 									toPos.x = vObjPos_toWorld.x;
 									toPos.y = vObjPos_toWorld.y + 10f;
 									break;
-								case GameField.RoomObject.ObjectType.VentilatorSwitch:
+								case RoomObject.ObjectType.VentilatorSwitch:
 									toPos.x = vObjPos_toWorld.x;
 									toPos.y = vObjPos_toWorld.y + 23f;
 									break;

@@ -1,0 +1,39 @@
+/// <summary>
+/// Counts of the play the game reports: stages started, restarted and cleared, and the rooms moved
+/// in the stage being played.
+/// </summary>
+public class PlayDataCollector
+{
+    public int ThemeLevel { get; private set; }
+    public int StageLevel { get; private set; }
+    public int StartCount { get; private set; }
+    public int RestartCount { get; private set; }
+    public int ClearCount { get; private set; }
+    public int RoomMoveCount { get; private set; }
+
+    public void OnStartStage(int theme, int stage)
+    {
+        ThemeLevel = theme;
+        StageLevel = stage;
+        StartCount++;
+        RoomMoveCount = 0;
+    }
+
+    public void OnRestartStage(int theme, int stage)
+    {
+        ThemeLevel = theme;
+        StageLevel = stage;
+        RestartCount++;
+        RoomMoveCount = 0;
+    }
+
+    public void OnClearStage()
+    {
+        ClearCount++;
+    }
+
+    public void OnRoomMove()
+    {
+        RoomMoveCount++;
+    }
+}
