@@ -679,7 +679,7 @@ public class MapTool : MonoBehaviour
         void SetBGSize()
         {
             ResetLimitedObjectCount();
-            mapSizeText.text = width + " X " + height;
+            mapSizeText.text = this.width + " X " + this.height;
 
             float height = (Room.ROOMHEIGHT * 0.5f);
             float width = (Room.ROOMWIDTH * 0.5f);

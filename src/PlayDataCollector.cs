@@ -1,6 +1,6 @@
 /// <summary>
 /// Counts of the play the game reports: stages started, restarted and cleared, and the rooms moved
-/// in the stage being played.
+/// and golden pieces held in the stage being played.
 /// </summary>
 public class PlayDataCollector
 {
@@ -9,6 +9,7 @@ public class PlayDataCollector
     public int StartCount { get; private set; }
     public int RestartCount { get; private set; }
     public int ClearCount { get; private set; }
+    public int PuzzleCount { get; private set; }
     public int RoomMoveCount { get; private set; }
 
     public void OnStartStage(int theme, int stage)
@@ -27,9 +28,11 @@ public class PlayDataCollector
         RoomMoveCount = 0;
     }
 
-    public void OnClearStage()
+    // Pieces held at the clear.
+    public void OnClearStage(int puzzleCount)
     {
         ClearCount++;
+        PuzzleCount = puzzleCount;
     }
 
     public void OnRoomMove()

@@ -1,0 +1,37 @@
+// Test helper: a fresh engine world for each test, run from the repository root (where Assets/ lies), with its
+// own save folder, and the game's singletons cleared as at a new start of the program.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class World : IDisposable
+{
+    protected World()
+    {
+        var dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
+        Directory.SetCurrentDirectory(dir);
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        PlayerPrefs.Reload();
+        Restart();
+    }
+
+    // The program stops and starts again: the engine world and the game's singletons are gone, the saves stay.
+    protected static void Restart()
+    {
+        EngineLoop.Reset();
+        foreach (var t in new[] { typeof(GameContext), typeof(SaveDataManager), typeof(RoomManager), typeof(CFileManager) })
+            typeof(Singleton<>).MakeGenericType(t).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        PlayerPrefs.Reload();
+    }
+
+    protected static void Frames(int n) { EngineLoop.Run(n); }
+
+    public void Dispose()
+    {
+        if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
+    }
+}
