@@ -83,38 +83,47 @@ public class Character : MonoBehaviour
             here.isMove || here.isRotate || room.isMove || room.isRotate)
             return;
         ClearPlan();
-        int dx = room.positionX - here.positionX, dy = room.positionY - here.positionY;
-        List<Door> doors = new List<Door>();
+        int dx = room.positionX - here.positionX, dy = room.positionY - here.positionY, sx = dx > 0 ? 1 : -1;
         RoomObject target = touched != null ? touched.GetComponent<RoomObject>() : null;
         GameObject subway = here.GetRoomObject(RoomObject.ObjectType.Subway);
-        if (room == here)
-        {
-            if (target != null && target.GetRoom() == here)
-                Use(target);
-            else
-            {
-                Walk(Inside(here, point.x));
-                Arrive(here);
-            }
-        }
+        if (room == here && target != null && target.GetRoom() == here)
+            Use(target);
         else if (dx == 0 && Mathf.Abs(dy) == 1)
             Climb(here, room, dy);
-        else if (dy == 0 && Mathf.Abs(dx) == 1 && Passable(here, dx > 0 ? 1 : 3, doors) && Passable(room, dx > 0 ? 3 : 1, doors))
-            Cross(here, room, dx, doors, point.x);
-        else if (dy == 0 && subway != null)
+        else if (dy == 0)
         {
-            Walk(subway.transform.position.x);
-            Then(() =>
+            // Along the row, room by room, as far as the walls let her.
+            Room from = here;
+            for (Room next; from != room; from = next)
             {
-                if (subway.GetComponent<Subway>().TakeInSubway(this, room))
-                    gc.GameScore.IncreaseObjectCount();
-            });
+                List<Door> doors = new List<Door>();
+                next = RoomManager.GetInstance.GetRoom(from.positionX + sx, from.positionY);
+                if (next == null || !Passable(from, sx > 0 ? 1 : 3, doors) || !Passable(next, sx > 0 ? 3 : 1, doors))
+                    break;
+                Cross(from, next, sx, doors);
+            }
+            if (from != room && subway != null)
+            {
+                ClearPlan();
+                Walk(subway.transform.position.x);
+                Then(() =>
+                {
+                    if (subway.GetComponent<Subway>().TakeInSubway(this, room))
+                        gc.GameScore.IncreaseObjectCount();
+                });
+                return;
+            }
+            if (from != room)
+            {
+                Walk(from.transform.position.x + sx * (Room.ROOMWIDTH / 2f - Margin));
+                Then(() => gc.Audio.PlaySound("snd_Anne_bumpWall"));
+            }
+            else
+                Walk(Inside(room, point.x));
+            Arrive(from);
         }
-        else if (dy == 0 && Mathf.Abs(dx) == 1)
-        {
-            Walk(here.transform.position.x + dx * (Room.ROOMWIDTH / 2f - Margin));
-            Then(() => gc.Audio.PlaySound("snd_Anne_bumpWall"));
-        }
+        else
+            Rest();
     }
 
     // Puts her down in the room at that place at once (subway, cheat) and lets her arrive there.
@@ -339,20 +348,19 @@ public class Character : MonoBehaviour
     }
 
     // Through the side wall into the next room; the doors on the way are unlocked and opened first.
-    void Cross(Room here, Room to, int dx, List<Door> doors, float x)
+    void Cross(Room from, Room to, int sx, List<Door> doors)
     {
-        float border = here.transform.position.x + dx * Room.ROOMWIDTH / 2f;
+        float border = from.transform.position.x + sx * Room.ROOMWIDTH / 2f;
         CharacterState walk = doors.Count > 0 ? CharacterState.DoorMove : CharacterState.Move;
-        Walk(border - dx * Margin);
+        Walk(border - sx * Margin);
         foreach (Door door in doors)
             if (door.IsLock())
                 Step(CharacterState.DoorUnLock, 0.8f, () => { door.BeUnlocked(door.lockType); gc.Audio.PlaySound("snd_Door_unlock"); });
         if (doors.Count > 0)
-            Step(CharacterState.DoorOpen, 0.4f, () => { foreach (Door door in doors) door.DoorOpen(dx); gc.Audio.PlaySound("snd_Door_open"); });
+            Step(CharacterState.DoorOpen, 0.4f, () => { foreach (Door door in doors) door.DoorOpen(sx); gc.Audio.PlaySound("snd_Door_open"); });
         Walk(border, walk);
         Then(() => Enter(to));
-        Walk(Inside(to, x), walk);
-        Arrive(to);
+        Walk(border + sx * Margin, walk);
     }
 
     // Up or down the ladder of the lower room, when the floor between is open; otherwise she misses it.
@@ -371,27 +379,12 @@ public class Character : MonoBehaviour
         Arrive(to);
     }
 
-    // At the end of a way: she picks up the keys and items of the room and enters its exit if it has one.
+    // At the end of a way: she takes what lies in the room and enters its exit if it has one.
     void Arrive(Room room)
     {
         Then(() =>
         {
-            foreach (RoomObject.ObjectType type in new[] { RoomObject.ObjectType.Key, RoomObject.ObjectType.MapItem_Bomb, RoomObject.ObjectType.MapItem_CellPhone })
-            {
-                GameObject item = room.GetRoomObject(type);
-                if (item == null || !item.activeSelf)
-                    continue;
-                Key key = item.GetComponent<Key>();
-                if (key == null)
-                    item.SendMessage("OnPickUp");
-                else
-                {
-                    if (key.KeyType == 0) keyGold = 0;
-                    else if (key.KeyType == 1) keySilver = 1;
-                    else keyBronze = 2;
-                    key.PickUp();
-                }
-            }
+            Collect(room);
             GameObject door = room.GetRoomObject(RoomObject.ObjectType.Exit);
             Exit exit = door != null ? door.GetComponent<Exit>() : null;
             if (exit == null || !exit.CanEnter)
@@ -402,13 +395,35 @@ public class Character : MonoBehaviour
         });
     }
 
-    // She is now in this room: it gets the focus and the wooden dolls follow her move.
+    // She is now in this room: it gets the focus, she takes what lies there, and the wooden dolls follow her move.
     void Enter(Room room)
     {
         room.FocusThisRoom();
+        Collect(room);
         gc.GameScore.IncreaseHeroMoveCount();
         if (gc.stage != null)
             gc.stage.OnCheckAnnMovement();
+    }
+
+    // The room's key and map items.
+    void Collect(Room room)
+    {
+        foreach (RoomObject.ObjectType type in new[] { RoomObject.ObjectType.Key, RoomObject.ObjectType.MapItem_Bomb, RoomObject.ObjectType.MapItem_CellPhone })
+        {
+            GameObject item = room.GetRoomObject(type);
+            if (item == null || !item.activeSelf)
+                continue;
+            Key key = item.GetComponent<Key>();
+            if (key == null)
+                item.SendMessage("OnPickUp");
+            else
+            {
+                if (key.KeyType == 0) keyGold = 0;
+                else if (key.KeyType == 1) keySilver = 1;
+                else keyBronze = 2;
+                key.PickUp();
+            }
+        }
     }
 
     void MoveTo(Room room, float x)

@@ -9,6 +9,12 @@ public class UIButtonController : MonoBehaviour
 {
     bool buttonEnabled = true;
 
+    // GameContext makes it once and keeps it for every scene.
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
     public bool ButtonEnabled
     {
         get { return buttonEnabled; }

@@ -11,13 +11,13 @@ public abstract class World : IDisposable
 {
     protected World()
     {
-        var dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-        Directory.SetCurrentDirectory(dir);
+        Directory.SetCurrentDirectory(Root());
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         PlayerPrefs.Reload();
         Restart();
     }
+
+    static string Root([System.Runtime.CompilerServices.CallerFilePath] string self = "") { return Path.GetDirectoryName(Path.GetDirectoryName(self)); }
 
     // The program stops and starts again: the engine world and the game's singletons are gone, the saves stay.
     protected static void Restart()

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Resources and TextAsset (the Unity engine is not here): assets are the
 // files under <cwd>/Assets/Resources/, found case-insensitively by path without extension. Text
-// files give a TextAsset, sounds an AudioClip, images a Texture2D; anything else (prefabs) is null.
+// files give a TextAsset, sounds an AudioClip, images a Texture2D; a prefab only when put in prefabs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +22,9 @@ namespace UnityEngine
         static readonly string[] Text = { ".txt", ".bytes", ".csv", ".json", ".xml" }, Sound = { ".wav", ".ogg", ".mp3" }, Image = { ".png", ".jpg" };
 
         static string Root => Application.dataPath + "/Resources";
+
+        // Stand-in only: prefabs are engine content and not here; a host or test that builds one puts it here by its path.
+        public static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
         // The folder at a Resources-relative path, each part matched ignoring case; null when missing.
         static string Dir(string rel)
@@ -50,6 +53,7 @@ namespace UnityEngine
 
         public static Object Load(string path)
         {
+            if (prefabs.TryGetValue(path, out Object prefab) && prefab != null) return prefab;
             int slash = path.LastIndexOf('/');
             string dir = Dir(slash < 0 ? "" : path.Substring(0, slash)), name = path.Substring(slash + 1);
             if (dir == null) return null;

@@ -1,0 +1,358 @@
+// Rooms and maps: the map tool (job 12: edit, save, load back, test-play), a stage's rooms built from its map (the
+// map half of job 6), and the rules they rest on (grid lookups, swap, object save ids, bad map files).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MapTests : World, IDisposable
+{
+    const string MapDir = "Assets/Resources/Data/map/";
+    const string ToolMap = MapDir + "theme8stage24_1.map", BadMap = MapDir + "theme8stage23_1.map"; // no shipped map uses these
+    readonly List<UnityAction<Scene, LoadSceneMode>> handlers = new List<UnityAction<Scene, LoadSceneMode>>();
+
+    void IDisposable.Dispose()
+    {
+        foreach (var h in handlers) SceneManager.sceneLoaded -= h;
+        File.Delete(ToolMap);
+        File.Delete(BadMap);
+        Dispose();
+    }
+
+    // ---- What the engine content would hold: prefabs (under an inactive holder, so that they don't run, as assets
+    // don't), the ObjectFactory scene's factory, and the scene objects the stage and the map tool look up. ----
+
+    static Transform holder;
+
+    // A new object under parent (a prefab under the holder when parent is null), with the components; renderers get
+    // a material. Objects under an inactive parent wake only when instantiated.
+    static GameObject Make(Transform parent, string name, params Type[] components)
+    {
+        var g = new GameObject(name);
+        g.transform.SetParent(parent ?? holder, false);
+        foreach (var t in components)
+            if (g.AddComponent(t) is Renderer r) r.material = new Material((Shader)null);
+        return g;
+    }
+
+    static GameObject[] Children(GameObject parent, string name, int n)
+    {
+        return Enumerable.Range(0, n).Select(i => Make(parent.transform, name + i)).ToArray();
+    }
+
+    // A room object whose colour variant is set on "<ani>/<lod>0" and "<ani>/<lod>1".
+    static GameObject Coloured(string name, Type type, string ani, string lod)
+    {
+        var g = Make(null, name, typeof(BoxCollider), type);
+        var a = Make(g.transform, ani, typeof(Animation));
+        Make(a.transform, lod + "0", typeof(SkinnedMeshRenderer));
+        Make(a.transform, lod + "1", typeof(SkinnedMeshRenderer));
+        type.GetField("objectColors").SetValue(g.GetComponent(type), new[] { Color.red, Color.blue, Color.green });
+        return g;
+    }
+
+    static ObjectFactory BuildFactory()
+    {
+        holder = new GameObject("Prefabs").transform;
+        holder.gameObject.SetActive(false);
+        UnityEngine.Object.DontDestroyOnLoad(holder.gameObject);
+        var f = new GameObject("ObjectFactory").AddComponent<ObjectFactory>();
+
+        var room = Make(null, "Room", typeof(Room)).GetComponent<Room>();
+        Make(room.transform, "Main");
+        room.roomArrow = Make(room.transform, "Arrows", typeof(RoomControlArrow)).GetComponent<RoomControlArrow>();
+        room.roomArrow.ArrowMove = Children(room.roomArrow.gameObject, "Move", 4);
+        room.roomArrow.ArrowRotate = Children(room.roomArrow.gameObject, "Rotate", 2);
+        var barriers = Children(room.gameObject, "Barrier", 4);
+        room.upBarrierWall = barriers[0]; room.rightBarrierWall = barriers[1]; room.downBarrierWall = barriers[2]; room.leftBarrierlWall = barriers[3];
+        room.backGroundMeshRender = Make(room.transform, "RoomBG", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+        room.exitBGMeshRender = Make(room.transform, "ExitBG", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+        var mainBG = Make(room.transform, "BG", typeof(RoomMainBG)).GetComponent<RoomMainBG>();
+        mainBG.normalBG = Make(mainBG.transform, "Normal");
+        mainBG.exitBG = Make(mainBG.transform, "Exit");
+        mainBG.exitBG.SetActive(false);
+        f.RoomComponent = new GameObject[16];
+        f.RoomComponent[0] = room.gameObject;
+        for (int i = 1; i < 16; i++) f.RoomComponent[i] = Make(null, "Wall" + i);
+
+        f.RoomsObject = new GameObject[17];
+        for (int k = 0; k < 3; k++)
+        {
+            f.RoomsObject[3 + k] = Make(null, "Key" + k, typeof(BoxCollider), typeof(Key));
+            f.RoomsObject[3 + k].GetComponent<Key>().KeyType = k;
+            Make(f.RoomsObject[3 + k].transform, "key_glow_plane", typeof(MeshRenderer));
+        }
+        for (int k = 0; k < 3; k++)
+        {
+            f.RoomsObject[7 + k] = Make(null, "Mirror" + k, typeof(BoxCollider), typeof(Mirror));
+            f.RoomsObject[7 + k].GetComponent<Mirror>().mirrorType = k;
+            Make(f.RoomsObject[7 + k].transform, "mirror_halo", typeof(ParticleSystem));
+        }
+        f.RoomsObject[2] = Coloured("Compass", typeof(Compass), "compass_ani", "compass_LOD");
+        f.RoomsObject[13] = Coloured("Ventilator", typeof(Ventilator), "ventilator_ani", "ventilator_LOD");
+        f.RoomsObject[13].transform.Find("ventilator_ani").GetComponent<Animation>().AddClip(new AnimationClip(), "stand");
+        var gas = Make(f.RoomsObject[13].transform, "Gas", typeof(ParticleSystem), typeof(BoxCollider), typeof(PoisonGas));
+        Make(gas.transform, "Gas2", typeof(ParticleSystem));
+        f.RoomsObject[10] = Make(null, "Exit", typeof(BoxCollider), typeof(Exit));
+        f.RoomsObject[11] = Make(null, "Ladder", typeof(BoxCollider), typeof(Ladder));
+
+        f.CharacterCore = new GameObject[3];
+        f.CharacterCore[0] = Make(null, "Ann", typeof(Character));
+        Make(f.CharacterCore[0].transform, "ann_ani", typeof(LODGroup), typeof(Animation));
+        var costume = Make(null, "pajamas", typeof(CostumeBody)).GetComponent<CostumeBody>();
+        costume.RenderBody = new Renderer[2];
+        costume.RenderEye = new Renderer[2];
+        Resources.prefabs["HeroCostume/InGame/pajamas"] = costume.gameObject;
+        return f;
+    }
+
+    // The theme's background camera (a Resources prefab) and what a stage scene holds that Stage looks up.
+    static void BuildStageScene(int theme)
+    {
+        var cam = Make(null, "Camera(" + theme + "-1)", typeof(RenderCamera));
+        cam.GetComponent<RenderCamera>().image = new Texture2D(2, 2);
+        Resources.prefabs["Camera(" + theme + "-1)"] = cam;
+        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        var selector = new GameObject("RoomSelector");
+        Make(selector.transform, "RoomSelectorSprite");
+        selector.AddComponent<EngineerRoomSelector>();
+        var art = new GameObject("BackGroundArt");
+        var gears = Make(art.transform, "Ingame_gears");
+        foreach (var side in new[] { "D", "L", "R", "U" }) Make(gears.transform, "ingame_gear_" + side);
+        art.AddComponent<BackGroundArt>();
+        new GameObject("PlayStateManager").AddComponent<PlayStateManager>();
+    }
+
+    // As the game starts a stage: a GameField for the current theme and stage, then SetGameData builds its rooms.
+    static GameField StartStage()
+    {
+        BuildFactory();
+        GameContext gc = GameContext.GetInstance;
+        gc.InitGameContext();
+        gc.ThemeLevel = 1;
+        gc.stageLevel = 1;
+        BuildStageScene(1);
+        var field = new GameField(gc.ThemeLevel, gc.stageLevel);
+        gc.stage = field;
+        field.SetGameData();
+        return field;
+    }
+
+    void OnScene(string name, Action build)
+    {
+        UnityAction<Scene, LoadSceneMode> h = (s, m) => { if (s.name == name) build(); };
+        SceneManager.sceneLoaded += h;
+        handlers.Add(h);
+    }
+
+    // The MapTool scene: the tool, its room editor window, the background frame and the start-cell picker.
+    static void BuildMapTool()
+    {
+        var toolObject = new GameObject("MapTool");
+        toolObject.SetActive(false);
+        toolObject.AddComponent<GUIText>();
+        var tool = toolObject.AddComponent<MapTool>();
+        var room = Make(null, "RoomTool", typeof(BoxCollider), typeof(RoomTool)).GetComponent<RoomTool>();
+        room.wallObjUp = Children(room.gameObject, "Up", 3);
+        room.wallObjDown = Children(room.gameObject, "Down", 3);
+        room.wallObjRight = Children(room.gameObject, "Right", 4);
+        room.wallObjLeft = Children(room.gameObject, "Left", 4);
+        Make(room.transform, "RoomBG", typeof(MeshRenderer));
+        room.DebugText = Make(room.transform, "Debug", typeof(Text)).GetComponent<Text>();
+        tool.objRoom = room.gameObject;
+        tool.BackGroundObj = new GameObject("BackGround");
+        var walls = Make(tool.BackGroundObj.transform, "BGWalls");
+        foreach (var side in new[] { "U", "D", "L", "R" }) Make(walls.transform, "BGWall_" + side);
+        tool.BackGroundImage = Make(toolObject.transform, "MapBG", typeof(MeshRenderer), typeof(MapBG)).GetComponent<MapBG>();
+        tool.selectImage = Make(toolObject.transform, "SelectMapBG", typeof(SelectMapBG)).GetComponent<SelectMapBG>();
+        var infoObject = new GameObject("RoomInfo");
+        infoObject.SetActive(false);
+        tool.viewEditRoom = infoObject.AddComponent<RoomInfo>();
+        tool.viewEditRoom.map = tool;
+        tool.viewEditRoom.goal = Make(infoObject.transform, "Goal", typeof(MeshRenderer), typeof(MapGoal)).GetComponent<MapGoal>();
+        toolObject.SetActive(true);
+        infoObject.SetActive(true);
+    }
+
+    // A click in GUI coordinates (y from the top): pressed and released before one frame.
+    static void Click(float x, float y)
+    {
+        Input.SetMousePosition(new Vector3(x, Screen.height - y, 0));
+        Input.PressMouseButton(0);
+        Input.ReleaseMouseButton(0);
+        Frames(1);
+    }
+
+    // The program starts with the map tool's first scene (MapToolData) and goes to theme 8, stage 24.
+    MapTool OpenMapTool()
+    {
+        BuildFactory();
+        new GameObject("MapToolData").AddComponent<MapToolData>();
+        Frames(2);
+        Click(272, 87);     // "Theme 8" (the theme grid, 4 by 2 cells of 75 by 25 at 10,50)
+        Click(206, 375);    // "24" (the stage grid, 5 by 5 cells of 56 by 60 at 10,105)
+        return UnityEngine.Object.FindObjectOfType<MapTool>();
+    }
+
+    // ---- Jobs ----
+
+    [Fact]
+    public void MapToolEditsSavesLoadsAndTestPlaysAMap()
+    {
+        OnScene("MapTool", BuildMapTool);
+        MapTool tool = OpenMapTool();
+        Assert.Empty(tool.GetCreateRooms());
+
+        // A 2 by 1 map: the width "+" button, then each empty cell's button opens the room window (at 740,160), where
+        // the wall buttons, the ANN, EXIT and Key toggles and "Create" are pressed.
+        Click(587, 657);
+        Click(570, 370);                                    // cell 0,0
+        Click(930, 195); Click(930, 365); Click(845, 280);  // up, down and left walls
+        Click(940, 310); Click(840, 480);                   // ANN (the start), a key
+        Click(790, 635);                                    // Create
+        Click(700, 370);                                    // cell 1,0
+        Click(930, 195); Click(930, 365); Click(1020, 280); // up, down and right walls
+        Click(940, 280);                                    // EXIT
+        Click(790, 635);
+        Click(1220, 30);                                    // Save
+        Assert.True(File.Exists(ToolMap));
+        if (EngineLoop.LastException != null) throw new Exception("frame", EngineLoop.LastException);
+
+        // A new start of the program loads it back: the same rooms, and stage 24 is marked as existing.
+        Restart();
+        tool = OpenMapTool();
+        var rooms = tool.GetCreateRooms().Select(r => r.GetComponent<RoomTool>()).ToArray();
+        Assert.Equal(new[] { 2, 1 }, new[] { tool.mapTemplate.Width, tool.mapTemplate.Height });
+        Assert.Equal(new[] { (0, 0), (1, 0) }, rooms.Select(r => (r.GetStartPoinstion().x, r.GetStartPoinstion().y)));
+        Assert.Equal(new[] { 1, 0, 1, 1 }, rooms[0].GetRoomData().GetWall());
+        Assert.Equal(new[] { 1, 1, 1, 0 }, rooms[1].GetRoomData().GetWall());
+        Assert.Equal(new[] { 1200 }, rooms[0].GetRoomData().GetGeneralObject().Select(o => o.ID));
+        Assert.Same(rooms[0], tool.startRoom);
+        Assert.Same(rooms[1], tool.exitRoom);
+        var marks = (string[])typeof(MapTool).GetField("stageString", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tool);
+        Assert.Equal(new[] { "23(X)B", "24(O)B" }, marks.Skip(22).Take(2));
+
+        // "MapTest" plays it: MapTestHandle builds the map's rooms in the MapTest scene.
+        OnScene("MapTest", () =>
+        {
+            BuildStageScene(8);
+            var counter = new GameObject("counter").AddComponent<RoomCounter>();
+            counter.counter_oneDigit = Make(counter.transform, "One", typeof(MeshRenderer));
+            counter.counter_twoDigit = Make(counter.transform, "Two", typeof(MeshRenderer));
+            counter.nomarlMaterial = new[] { new Material((Shader)null) };
+            new GameObject("Anne_bubble");
+            new GameObject("Lamp_bubble");
+            new GameObject("MapTestHandle").AddComponent<MapTestHandle>();
+        });
+        Click(1220, 110);
+        Frames(1);
+        RoomManager rm = RoomManager.GetInstance;
+        Assert.Equal(2, rm.GetRoomCount());
+        Assert.Same(rm.GetRoom(0, 0), rm.GetFocusRoom());
+        Assert.Same(rm.GetRoom(1, 0), rm.GetExitRoom());
+        if (EngineLoop.LastException != null) throw new Exception("frame", EngineLoop.LastException);
+    }
+
+    [Fact]
+    public void StageBuildsTheMapsRoomsAtTheirCells()
+    {
+        GameField field = StartStage();
+        var map = new MapTemplate(1, 1, 1);
+        Assert.True(map.LoadStage());
+        RoomManager rm = RoomManager.GetInstance;
+        Assert.Equal(map.GetRooms().Length, rm.GetRoomCount());
+        foreach (DataRoom data in map.GetRooms())
+        {
+            Room room = rm.GetRoom(data.GetStartPoint().x, data.GetStartPoint().y);
+            Assert.Equal(room.id, field.rooms[room.positionX, room.positionY]);
+            Assert.Equal(data.GetWall(), Enumerable.Range(0, 4).Select(d => (int)room.GetWallType(d)));
+            Assert.Equal(data.GetGeneralObject().Select(o => o.ID), room.GetRoomObjects().Where(o => o.GetComponent<Exit>() == null)
+                .Select(o => ObjectIDInSaveLoadData.ConvertTypeToDataID(o.GetComponent<RoomObject>())));
+        }
+        Assert.Same(rm.GetRoom(0, 0), rm.GetFocusRoom());
+        Assert.Same(rm.GetRoom(0, 0).transform, field.mainCharacter.transform.parent);
+        Assert.Same(rm.GetRoom(2, 0), rm.GetExitRoom());
+
+        // The rooms build their walls in their first frame.
+        Frames(1);
+        Assert.NotNull(rm.GetRoom(0, 0).GetWall(0));
+        Assert.Null(rm.GetRoom(0, 0).GetWall(1));
+        if (EngineLoop.LastException != null) throw new Exception("frame", EngineLoop.LastException);
+    }
+
+    // ---- Rules ----
+
+    [Theory]
+    [InlineData(0, 0, true)]
+    [InlineData(1, 0, false)]   // an empty cell
+    [InlineData(-1, 0, false)]
+    [InlineData(3, 0, false)]
+    [InlineData(0, 2, false)]
+    [InlineData(2, -1, false)]
+    public void GridLookupsGiveNoRoomForEmptyCellsOrOffTheGrid(int x, int y, bool exists)
+    {
+        StartStage();
+        Assert.Equal(exists, RoomManager.GetInstance.isExistRoom(x, y));
+    }
+
+    [Fact]
+    public void SwappedRoomsTradeTheirCells()
+    {
+        GameField field = StartStage();
+        RoomManager rm = RoomManager.GetInstance;
+        Room a = rm.GetRoom(0, 0), b = rm.GetRoom(2, 0);
+        rm.SwapRoomPosition(a.id, b.id);
+        Assert.Same(b, rm.GetRoom(0, 0));
+        Assert.Same(a, rm.GetRoom(2, 0));
+        Assert.Equal((2, 0), (a.positionX, a.positionY));
+        Assert.Equal(field.startPosition.x + 2 * Room.ROOMWIDTH, a.transform.position.x, 3);
+        Assert.Equal(field.startPosition.x, b.transform.position.x, 3);
+    }
+
+    // A map object made from its save id (as a map loads) gives the same id back (as the map tool saves it).
+    [Theory]
+    [InlineData(RoomObject.ObjectType.Ladder, 0)]
+    [InlineData(RoomObject.ObjectType.Exit, 0)]
+    [InlineData(RoomObject.ObjectType.Mirror, 10)]
+    [InlineData(RoomObject.ObjectType.Compass, 20)]
+    [InlineData(RoomObject.ObjectType.Key, 2)]
+    [InlineData(RoomObject.ObjectType.Ventilator, 11)]  // the blue one, with the poison gas
+    public void ObjectSaveIdsRoundTrip(RoomObject.ObjectType type, int subType)
+    {
+        ObjectFactory factory = BuildFactory();
+        int id = (int)type * 100 + subType;
+        GameObject made = factory.CreateRoomObject(id, Vector3.zero);
+        Assert.Equal(id, ObjectIDInSaveLoadData.ConvertTypeToDataID(made.GetComponent<RoomObject>()));
+        Assert.Equal(type, ObjectIDInSaveLoadData.ConvertDataIDToType(id, out int sub));
+        Assert.Equal(subType, sub);
+    }
+
+    // A map file that is missing, lacks its size or has a bad line does not load and leaves the defaults; a file with
+    // only a size and a room loads, with the defaults for the rest.
+    [Theory]
+    [InlineData(null, false)]
+    [InlineData("start 1\nroom 0 0", false)]
+    [InlineData("size 2 1\nexit x", false)]
+    [InlineData("size 2 1\nexit", false)]
+    [InlineData("size 2 1\nwalls 1 0 1 1\nroom 0 0", false)]
+    [InlineData("size 2 1\nroom 2 0", false)]
+    [InlineData("size 7 1", false)]
+    [InlineData("size 2 1\nsomething 1", false)]
+    [InlineData("size 2 1\nroom 1 0", true)]
+    public void BadMapFilesDoNotLoad(string text, bool loads)
+    {
+        if (text != null) File.WriteAllText(BadMap, text);
+        var map = new MapTemplate(8, 23, 1);
+        map.startRoomId = 5;
+        Assert.Equal(loads, map.LoadStage());
+        Assert.Equal(loads ? 2 : 1, map.Width);
+        Assert.Equal(loads ? new[] { (1, 0, 1, 0) } : new (int, int, int, int)[0],
+            map.GetRooms().Select(r => (r.GetStartPoint().x, r.GetStartPoint().y, r.GetGoalPoint().x, r.GetGoalPoint().y)));
+        Assert.Equal((0, 0, HeroCostume.DEFAULT), (map.startRoomId, map.exitRoomId, map.Costume));
+    }
+}
