@@ -14,7 +14,7 @@ public class CSVLoader
     {
         string[] rows = Resources.Load<TextAsset>(path).text.Replace("\r", "").Split('\n');
         int count = rows.Length;
-        while (false)
+        while (count > 0 && rows[count - 1].Trim() == "")
             count--;
         lines = new string[count][];
         for (int i = 0; i < count; i++)

@@ -22,7 +22,7 @@ public class DataIO_Prefs : IDataIO
         PlayerPrefs.SetString(dataName, data);
         // This writes preferences to disk immediately instead of waiting for the application to
         // quit.
-        //PlayerPrefs.Save();
+        PlayerPrefs.Save();
         return true;
     }
 

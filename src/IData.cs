@@ -52,7 +52,7 @@ public class IData
     {
         foreach (string line in data.Split('\n'))
         {
-            int split = line.LastIndexOf('=');
+            int split = line.IndexOf('=');
             if (split > 0)
                 into[line.Substring(0, split)] = line.Substring(split + 1).TrimEnd('\r');
         }

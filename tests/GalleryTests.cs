@@ -10,8 +10,7 @@ using Xunit;
 public class GalleryTests : World
 {
     static readonly List<string> Loads = new List<string>();
-    static GalleryTests() { SceneManager.sceneLoaded += (s, m) => Loads.Add(s.name + " " + m); }
-    public GalleryTests() { Loads.Clear(); }
+    public GalleryTests() { Loads.Clear(); SceneManager.sceneLoaded += (s, m) => Loads.Add(s.name + " " + m); }
 
     ControlUIPanel ui;
     TrophyDisplay gallery;

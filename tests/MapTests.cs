@@ -1,11 +1,9 @@
 // Rooms and maps: the map tool (job 12: edit, save, load back, test-play), a stage's rooms built from its map (the
 // map half of job 6), and the rules they rest on (grid lookups, swap, object save ids, bad map files).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -14,11 +12,9 @@ public class MapTests : World, IDisposable
 {
     const string MapDir = "Assets/Resources/Data/map/";
     const string ToolMap = MapDir + "theme8stage24_1.map", BadMap = MapDir + "theme8stage23_1.map"; // no shipped map uses these
-    readonly List<UnityAction<Scene, LoadSceneMode>> handlers = new List<UnityAction<Scene, LoadSceneMode>>();
 
     void IDisposable.Dispose()
     {
-        foreach (var h in handlers) SceneManager.sceneLoaded -= h;
         File.Delete(ToolMap);
         File.Delete(BadMap);
         Dispose();
@@ -132,6 +128,7 @@ public class MapTests : World, IDisposable
     static GameField StartStage()
     {
         BuildFactory();
+        new GameObject("ScreenDebug", typeof(Canvas)).AddComponent<ScreenDebug>();
         GameContext gc = GameContext.GetInstance;
         gc.InitGameContext();
         gc.ThemeLevel = 1;
@@ -143,11 +140,9 @@ public class MapTests : World, IDisposable
         return field;
     }
 
-    void OnScene(string name, Action build)
+    static void OnScene(string name, Action build)
     {
-        UnityAction<Scene, LoadSceneMode> h = (s, m) => { if (s.name == name) build(); };
-        SceneManager.sceneLoaded += h;
-        handlers.Add(h);
+        SceneManager.sceneLoaded += (s, m) => { if (s.name == name) build(); };
     }
 
     // The MapTool scene: the tool, its room editor window, the background frame and the start-cell picker.
@@ -189,8 +184,9 @@ public class MapTests : World, IDisposable
     }
 
     // The program starts with the map tool's first scene (MapToolData) and goes to theme 8, stage 24.
-    MapTool OpenMapTool()
+    static MapTool OpenMapTool()
     {
+        OnScene("MapTool", BuildMapTool);
         BuildFactory();
         new GameObject("MapToolData").AddComponent<MapToolData>();
         Frames(2);
@@ -204,7 +200,6 @@ public class MapTests : World, IDisposable
     [Fact]
     public void MapToolEditsSavesLoadsAndTestPlaysAMap()
     {
-        OnScene("MapTool", BuildMapTool);
         MapTool tool = OpenMapTool();
         Assert.Empty(tool.GetCreateRooms());
 
@@ -221,7 +216,7 @@ public class MapTests : World, IDisposable
         Click(790, 635);
         Click(1220, 30);                                    // Save
         Assert.True(File.Exists(ToolMap));
-        if (EngineLoop.LastException != null) throw new Exception("frame", EngineLoop.LastException);
+        Assert.Null(EngineLoop.LastException);
 
         // A new start of the program loads it back: the same rooms, and stage 24 is marked as existing.
         Restart();
@@ -255,7 +250,7 @@ public class MapTests : World, IDisposable
         Assert.Equal(2, rm.GetRoomCount());
         Assert.Same(rm.GetRoom(0, 0), rm.GetFocusRoom());
         Assert.Same(rm.GetRoom(1, 0), rm.GetExitRoom());
-        if (EngineLoop.LastException != null) throw new Exception("frame", EngineLoop.LastException);
+        Assert.Null(EngineLoop.LastException);
     }
 
     [Fact]
@@ -282,7 +277,7 @@ public class MapTests : World, IDisposable
         Frames(1);
         Assert.NotNull(rm.GetRoom(0, 0).GetWall(0));
         Assert.Null(rm.GetRoom(0, 0).GetWall(1));
-        if (EngineLoop.LastException != null) throw new Exception("frame", EngineLoop.LastException);
+        Assert.Null(EngineLoop.LastException);
     }
 
     // ---- Rules ----

@@ -3,7 +3,6 @@
 // the scripts look up by name, tag, layer and component.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using pumpkin.swf;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,7 +13,15 @@ public class MenuTests : World, IDisposable
 {
     static readonly List<string> Loaded = new List<string>();
 
-    public MenuTests() { Loaded.Clear(); SceneManager.sceneLoaded += Build; Application.quitRequested = false; }
+    public MenuTests()
+    {
+        Loaded.Clear();
+        SceneManager.sceneLoaded += Build;
+        Application.quitRequested = false;
+        // Prefabs are engine content: the hero's costume body and the label font, where Resources finds them.
+        Prefab("HeroCostume/ShopCostume/pajamas", "ann_grp", "ann_key_grp");
+        Prefab("Languages/font_English").AddComponent<UIFont>();
+    }
     void IDisposable.Dispose() { SceneManager.sceneLoaded -= Build; Dispose(); }
 
     [Fact]
@@ -211,13 +218,14 @@ public class MenuTests : World, IDisposable
         Frames(30);   // the title fades in; then its buttons wake
     }
 
-    // What the start scene leaves: the debug canvas, the game context, the object factory.
+    // What the start scene leaves: the debug canvas, the game context, the factories.
     static void StartProgram()
     {
         new GameObject("ScreenDebug", typeof(Canvas)).AddComponent<ScreenDebug>();
         GameContext.GetInstance.InitGameContext();
-        BuildObjectFactory();
-        BuildFontFactory();
+        new GameObject("ObjectFactory").AddComponent<ObjectFactory>();
+        new GameObject("FontFactory").AddComponent<LocalizeStringData>();
+        Frames(1);
     }
 
     // ---- the scenes' content ----
@@ -227,8 +235,8 @@ public class MenuTests : World, IDisposable
         Loaded.Add(s.name);
         switch (s.name)
         {
-            case "ObjectFactory": BuildObjectFactory(); break;
-            case "Factories": BuildFontFactory(); break;
+            case "ObjectFactory": new GameObject("ObjectFactory").AddComponent<ObjectFactory>(); break;
+            case "Factories": new GameObject("FontFactory").AddComponent<LocalizeStringData>(); break;
             case "StoryCutScene": BuildCutScene(); break;
             case "Loading": InScene(r => { MainCamera(r, 0); Go("Loading", r).AddComponent<LoadingSceneAni>(); }); break;
             case "MainMenu": InScene(BuildMainMenu); break;
@@ -280,26 +288,15 @@ public class MenuTests : World, IDisposable
         return g.AddComponent<Camera>();
     }
 
-    // The hero's costume body is a prefab (engine content): ObjectFactory is given it as if loaded.
-    static void BuildObjectFactory()
+    // Kept out of the scenes, inactive, as an asset is.
+    static GameObject Prefab(string path, params string[] children)
     {
-        var factory = new GameObject("ObjectFactory").AddComponent<ObjectFactory>();
-        GameObject body = Go("pajamas", factory.transform);
-        Go("ann_grp", body.transform);
-        Go("ann_key_grp", body.transform);
-        body.SetActive(false);
-        var shop = (SortedDictionary<HeroCostume, GameObject>)typeof(ObjectFactory).GetField("ShopCostumes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(factory);
-        shop[HeroCostume.DEFAULT] = body;
-    }
-
-    // The font prefab LocalizeStringData.Start would load is engine content too: the factory holds it, kept.
-    static void BuildFontFactory()
-    {
-        var fonts = new GameObject("FontFactory").AddComponent<LocalizeStringData>();
-        fonts.UILabelFont = Go("font_English", fonts.transform);
-        fonts.UILabelFont.AddComponent<UIFont>();
-        fonts.enabled = false;
-        UnityEngine.Object.DontDestroyOnLoad(fonts.gameObject);
+        var g = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+        foreach (string c in children) Go(c, g.transform);
+        g.SetActive(false);
+        UnityEngine.Object.DontDestroyOnLoad(g);
+        Resources.prefabs[path] = g;
+        return g;
     }
 
     static void BuildCutScene()

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -105,7 +104,7 @@ public class StartTests : World
         Assert.False(GameObject.Find("MusicButton").GetComponent<UIButtonMessage>().enabled);
         Frames(15);
         Assert.Equal((LanguageState.German, LanguageState.German), (gc.currentLanguage, SaveDataManager.GetInstance.GetGameLanguage()));
-        Assert.Equal("Deutsch", GameObject.Find("LanguageButton/Label").GetComponent<UILabel>().text);
+        Assert.Equal("Deutsch", Text("LanguageButton/Label"));
         Assert.True(GameObject.Find("MusicButton").GetComponent<UIButtonMessage>().enabled);
         Assert.Null(EngineLoop.LastException);
     }
@@ -210,6 +209,7 @@ public class StartTests : World
         Assert.Equal((picture, "Ann Lee"), (loaded.GetData(SystemData.DATATYPE.USER_PICTURE_URL), loaded.GetData(SystemData.DATATYPE.USER_NAME)));
     }
 
+    // The first scene's ScreenDebug, and GameContext set up as StartScene does, with English saved.
     static GameContext StartInEnglish()
     {
         new GameObject("ScreenDebug", typeof(Canvas)).AddComponent<ScreenDebug>();
@@ -233,8 +233,7 @@ public class StartTests : World
 
     static string Sprite(string button) { return GameObject.Find(button + "/Sprite").GetComponent<UISprite>().spriteName; }
 
-    // The MainMenu scene's objects that the settings panel and its notices look up. The labels' SelectFont stays
-    // off: it needs the font prefabs under Resources/Languages, which are engine content and not here.
+    // The MainMenu scene's objects that the settings panel and its notices look up.
     class Menu
     {
         public ControlUIPanel Panels;
@@ -243,6 +242,10 @@ public class StartTests : World
         public Menu()
         {
             MainCamera();
+            // The font prefab LocalizeStringData loads is engine content: one is put where Resources finds it.
+            var font = Child(null, "font_English");
+            font.AddComponent<UIFont>();
+            Resources.prefabs["Languages/font_English"] = font;
             var root = Child(null, "MainMenu");   // all of it wakes up at once, as a loaded scene does
             var panels = Child(root, "ControlUIPanels");
             Child(root, "Stages").AddComponent<StageSelectNew>();
@@ -313,7 +316,7 @@ public class StartTests : World
         static UILabel Label(GameObject parent, string name)
         {
             var label = Child(parent, name);
-            label.AddComponent<SelectFont>().enabled = false;
+            label.AddComponent<SelectFont>();
             return label.AddComponent<UILabel>();
         }
 

@@ -53,6 +53,8 @@ namespace UnityEngine
             GameObject.s_All.Clear();
             s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_PendingDestroy.Clear();
             Time.ResetClock();
+            Resources.prefabs.Clear();
+            Application.quitRequested = false;
             Input.ResetAll();
             SceneManagement.SceneManager.ResetScenes();
             ExceptionCount = 0; LastException = null;

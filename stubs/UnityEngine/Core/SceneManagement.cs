@@ -51,6 +51,7 @@ namespace UnityEngine.SceneManagement
         internal static void ResetScenes(string first = "Start")
         {
             s_Names.Clear(); s_Loaded.Clear(); s_Pending.Clear();
+            sceneLoaded = null;
             s_Names[s_DontDestroyHandle] = "DontDestroyOnLoad";
             s_ActiveHandle = NewScene(first);
         }
