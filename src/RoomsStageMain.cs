@@ -1,13 +1,17 @@
 using UnityEngine;
 
-// The stage scene's main object: it reports the stage's start and its restarts (GameField calls OnRestartStage on a
-// restart and at the stage's end) to the play data.
+// The stage scene's main object. As the scene wakes it starts the stage GameContext is set to: a GameField (for
+// theme 99, the tutorial, a TutorailField), whose rooms slide in (the in-game UI's Start then begins it;
+// Stage.OnStageStart reports the start to the play data).
+// It reports the restarts (GameField calls OnRestartStage on a restart and at the stage's end) to the play data.
 public class RoomsStageMain : MonoBehaviour
 {
-    void Start()
+    void Awake()
     {
         GameContext gc = GameContext.GetInstance;
-        SaveDataManager.GetInstance.PlayData.OnStartStage(gc.ThemeLevel, gc.stageLevel);
+        Stage field = gc.ThemeLevel == 99 ? new TutorailField(gc.stageLevel) : new GameField(gc.ThemeLevel, gc.stageLevel);
+        gc.stage = field;
+        field.SetGameData();
     }
 
     public void OnRestartStage()

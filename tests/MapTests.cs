@@ -20,20 +20,14 @@ public class MapTests : World, IDisposable
         Dispose();
     }
 
-    // ---- What the engine content would hold: prefabs (under an inactive holder, so that they don't run, as assets
-    // don't), the ObjectFactory scene's factory, and the scene objects the stage and the map tool look up. ----
-
-    static Transform holder;
+    // ---- What the engine content would hold: the factories and the rooms' view are StageScene's (shared with the
+    // play tests); here the map tool's scene objects and prefabs (under StageScene's inactive holder). ----
 
     // A new object under parent (a prefab under the holder when parent is null), with the components; renderers get
-    // a material. Objects under an inactive parent wake only when instantiated.
+    // a material.
     static GameObject Make(Transform parent, string name, params Type[] components)
     {
-        var g = new GameObject(name);
-        g.transform.SetParent(parent ?? holder, false);
-        foreach (var t in components)
-            if (g.AddComponent(t) is Renderer r) r.material = new Material((Shader)null);
-        return g;
+        return StageScene.Go(name, parent ?? StageScene.Holder, components);
     }
 
     static GameObject[] Children(GameObject parent, string name, int n)
@@ -41,103 +35,17 @@ public class MapTests : World, IDisposable
         return Enumerable.Range(0, n).Select(i => Make(parent.transform, name + i)).ToArray();
     }
 
-    // A room object whose colour variant is set on "<ani>/<lod>0" and "<ani>/<lod>1".
-    static GameObject Coloured(string name, Type type, string ani, string lod)
-    {
-        var g = Make(null, name, typeof(BoxCollider), type);
-        var a = Make(g.transform, ani, typeof(Animation));
-        Make(a.transform, lod + "0", typeof(SkinnedMeshRenderer));
-        Make(a.transform, lod + "1", typeof(SkinnedMeshRenderer));
-        type.GetField("objectColors").SetValue(g.GetComponent(type), new[] { Color.red, Color.blue, Color.green });
-        return g;
-    }
-
-    static ObjectFactory BuildFactory()
-    {
-        holder = new GameObject("Prefabs").transform;
-        holder.gameObject.SetActive(false);
-        UnityEngine.Object.DontDestroyOnLoad(holder.gameObject);
-        var f = new GameObject("ObjectFactory").AddComponent<ObjectFactory>();
-
-        var room = Make(null, "Room", typeof(Room)).GetComponent<Room>();
-        Make(room.transform, "Main");
-        room.roomArrow = Make(room.transform, "Arrows", typeof(RoomControlArrow)).GetComponent<RoomControlArrow>();
-        room.roomArrow.ArrowMove = Children(room.roomArrow.gameObject, "Move", 4);
-        room.roomArrow.ArrowRotate = Children(room.roomArrow.gameObject, "Rotate", 2);
-        var barriers = Children(room.gameObject, "Barrier", 4);
-        room.upBarrierWall = barriers[0]; room.rightBarrierWall = barriers[1]; room.downBarrierWall = barriers[2]; room.leftBarrierlWall = barriers[3];
-        room.backGroundMeshRender = Make(room.transform, "RoomBG", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-        room.exitBGMeshRender = Make(room.transform, "ExitBG", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-        var mainBG = Make(room.transform, "BG", typeof(RoomMainBG)).GetComponent<RoomMainBG>();
-        mainBG.normalBG = Make(mainBG.transform, "Normal");
-        mainBG.exitBG = Make(mainBG.transform, "Exit");
-        mainBG.exitBG.SetActive(false);
-        f.RoomComponent = new GameObject[16];
-        f.RoomComponent[0] = room.gameObject;
-        for (int i = 1; i < 16; i++) f.RoomComponent[i] = Make(null, "Wall" + i);
-
-        f.RoomsObject = new GameObject[17];
-        for (int k = 0; k < 3; k++)
-        {
-            f.RoomsObject[3 + k] = Make(null, "Key" + k, typeof(BoxCollider), typeof(Key));
-            f.RoomsObject[3 + k].GetComponent<Key>().KeyType = k;
-            Make(f.RoomsObject[3 + k].transform, "key_glow_plane", typeof(MeshRenderer));
-        }
-        for (int k = 0; k < 3; k++)
-        {
-            f.RoomsObject[7 + k] = Make(null, "Mirror" + k, typeof(BoxCollider), typeof(Mirror));
-            f.RoomsObject[7 + k].GetComponent<Mirror>().mirrorType = k;
-            Make(f.RoomsObject[7 + k].transform, "mirror_halo", typeof(ParticleSystem));
-        }
-        f.RoomsObject[2] = Coloured("Compass", typeof(Compass), "compass_ani", "compass_LOD");
-        f.RoomsObject[13] = Coloured("Ventilator", typeof(Ventilator), "ventilator_ani", "ventilator_LOD");
-        f.RoomsObject[13].transform.Find("ventilator_ani").GetComponent<Animation>().AddClip(new AnimationClip(), "stand");
-        var gas = Make(f.RoomsObject[13].transform, "Gas", typeof(ParticleSystem), typeof(BoxCollider), typeof(PoisonGas));
-        Make(gas.transform, "Gas2", typeof(ParticleSystem));
-        f.RoomsObject[10] = Make(null, "Exit", typeof(BoxCollider), typeof(Exit));
-        f.RoomsObject[11] = Make(null, "Ladder", typeof(BoxCollider), typeof(Ladder));
-
-        f.CharacterCore = new GameObject[3];
-        f.CharacterCore[0] = Make(null, "Ann", typeof(Character));
-        Make(f.CharacterCore[0].transform, "ann_ani", typeof(LODGroup), typeof(Animation));
-        var costume = Make(null, "pajamas", typeof(CostumeBody)).GetComponent<CostumeBody>();
-        costume.RenderBody = new Renderer[2];
-        costume.RenderEye = new Renderer[2];
-        Resources.prefabs["HeroCostume/InGame/pajamas"] = costume.gameObject;
-        return f;
-    }
-
-    // The theme's background camera (a Resources prefab) and what a stage scene holds that Stage looks up.
-    static void BuildStageScene(int theme)
-    {
-        var cam = Make(null, "Camera(" + theme + "-1)", typeof(RenderCamera));
-        cam.GetComponent<RenderCamera>().image = new Texture2D(2, 2);
-        Resources.prefabs["Camera(" + theme + "-1)"] = cam;
-        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-        var selector = new GameObject("RoomSelector");
-        Make(selector.transform, "RoomSelectorSprite");
-        selector.AddComponent<EngineerRoomSelector>();
-        var art = new GameObject("BackGroundArt");
-        var gears = Make(art.transform, "Ingame_gears");
-        foreach (var side in new[] { "D", "L", "R", "U" }) Make(gears.transform, "ingame_gear_" + side);
-        art.AddComponent<BackGroundArt>();
-        new GameObject("PlayStateManager").AddComponent<PlayStateManager>();
-    }
-
-    // As the game starts a stage: a GameField for the current theme and stage, then SetGameData builds its rooms.
+    // As the program starts a stage, up to the stage's rooms built (before the first frame): the stage scene's main
+    // object wakes and starts the GameField of the current theme and stage.
     static GameField StartStage()
     {
-        BuildFactory();
-        new GameObject("ScreenDebug", typeof(Canvas)).AddComponent<ScreenDebug>();
+        StageScene.ProgramStarted();
         GameContext gc = GameContext.GetInstance;
-        gc.InitGameContext();
         gc.ThemeLevel = 1;
         gc.stageLevel = 1;
-        BuildStageScene(1);
-        var field = new GameField(gc.ThemeLevel, gc.stageLevel);
-        gc.stage = field;
-        field.SetGameData();
-        return field;
+        StageScene.RoomsView(null, 1);
+        new GameObject("RoomsStageMain").AddComponent<RoomsStageMain>();
+        return (GameField)gc.stage;
     }
 
     static void OnScene(string name, Action build)
@@ -187,7 +95,7 @@ public class MapTests : World, IDisposable
     static MapTool OpenMapTool()
     {
         OnScene("MapTool", BuildMapTool);
-        BuildFactory();
+        StageScene.Factories();
         new GameObject("MapToolData").AddComponent<MapToolData>();
         Frames(2);
         Click(272, 87);     // "Theme 8" (the theme grid, 4 by 2 cells of 75 by 25 at 10,50)
@@ -235,7 +143,7 @@ public class MapTests : World, IDisposable
         // "MapTest" plays it: MapTestHandle builds the map's rooms in the MapTest scene.
         OnScene("MapTest", () =>
         {
-            BuildStageScene(8);
+            StageScene.RoomsView(null, 8);
             var counter = new GameObject("counter").AddComponent<RoomCounter>();
             counter.counter_oneDigit = Make(counter.transform, "One", typeof(MeshRenderer));
             counter.counter_twoDigit = Make(counter.transform, "Two", typeof(MeshRenderer));
@@ -319,7 +227,7 @@ public class MapTests : World, IDisposable
     [InlineData(RoomObject.ObjectType.Ventilator, 11)]  // the blue one, with the poison gas
     public void ObjectSaveIdsRoundTrip(RoomObject.ObjectType type, int subType)
     {
-        ObjectFactory factory = BuildFactory();
+        ObjectFactory factory = StageScene.Factories();
         int id = (int)type * 100 + subType;
         GameObject made = factory.CreateRoomObject(id, Vector3.zero);
         Assert.Equal(id, ObjectIDInSaveLoadData.ConvertTypeToDataID(made.GetComponent<RoomObject>()));

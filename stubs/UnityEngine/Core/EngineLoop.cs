@@ -49,7 +49,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in GameObject.s_All.ToList()) g.m_Destroyed = true;
+            foreach (var g in GameObject.s_All.ToList()) { g.m_Destroyed = true; foreach (var c in g.m_Components) c.m_Destroyed = true; }
             GameObject.s_All.Clear();
             s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_PendingDestroy.Clear();
             Time.ResetClock();
