@@ -63,7 +63,6 @@ namespace pumpkin.display
         public void addFrameScript(int frame, Action<CEvent> script) { m_Scripts[frame] = script; }
         public void play() { isPlaying = true; }
         public void stop() { isPlaying = false; }
-        public void gotoAndStop(int frame) { isPlaying = false; Enter(frame); }
         public void gotoAndStop(string label) { isPlaying = false; currentLabel = label; }
 
         internal override void Advance()

@@ -157,20 +157,13 @@ namespace UnityEngine
 
     public static class Time
     {
-        static float s_Time, s_Unscaled, s_Delta, s_UnscaledDelta, s_LevelLoad;
+        static float s_Time, s_Unscaled, s_Delta, s_UnscaledDelta;
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 0.3333333f;
-        public static int captureFramerate;
         public static int frameCount { get; private set; }
         public static float time { get { return s_Time; } }
         public static float deltaTime { get { return s_Delta; } }
-        public static float smoothDeltaTime { get { return s_Delta; } }
-        public static float unscaledTime { get { return s_Unscaled; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
         public static float realtimeSinceStartup { get { return s_Unscaled; } }
-        public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoad; } }
-        public static float fixedTime { get { return s_Time; } }
 
         internal static void Advance(float step)
         {
@@ -180,10 +173,9 @@ namespace UnityEngine
             s_Delta = step * timeScale;
             s_Time += s_Delta;
         }
-        internal static void LevelLoaded() { s_LevelLoad = s_Time; }
         internal static void ResetClock()
         {
-            s_Time = s_Unscaled = s_Delta = s_UnscaledDelta = s_LevelLoad = 0f;
+            s_Time = s_Unscaled = s_Delta = s_UnscaledDelta = 0f;
             timeScale = 1f;
             frameCount = 0;
         }

@@ -13,18 +13,7 @@ namespace UnityEngine.SceneManagement
     {
         internal readonly int m_Handle;
         internal Scene(int handle) { m_Handle = handle; }
-        public int handle { get { return m_Handle; } }
         public string name { get { return SceneManager.s_Names.TryGetValue(m_Handle, out var n) ? n : null; } }
-        public int buildIndex { get { var n = name; return n == null ? -1 : SceneManager.BuildIndex(n); } }
-        public bool isLoaded { get { return SceneManager.s_Loaded.Contains(m_Handle); } }
-        public bool IsValid() { return SceneManager.s_Names.ContainsKey(m_Handle); }
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = m_Handle;
-            return GameObject.AllLive.Where(g => g.m_Scene == h && g.transform.parent == null).ToArray();
-        }
-        public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
-        public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
         public override bool Equals(object o) { return o is Scene s && s.m_Handle == m_Handle; }
         public override int GetHashCode() { return m_Handle; }
     }
@@ -39,7 +28,6 @@ namespace UnityEngine.SceneManagement
         static int s_NextHandle;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount { get { return s_Loaded.Count; } }
 
         internal static int BuildIndex(string name)
         {
@@ -67,28 +55,16 @@ namespace UnityEngine.SceneManagement
         }
 
         public static Scene GetActiveScene() { return new Scene(s_ActiveHandle); }
-        public static bool SetActiveScene(Scene scene) { s_ActiveHandle = scene.m_Handle; return true; }
-        public static Scene GetSceneByName(string name) { return new Scene(s_Loaded.LastOrDefault(h => s_Names[h] == name)); }
-        public static Scene GetSceneAt(int index) { return new Scene(s_Loaded[index]); }
 
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadSceneAsync(s_BuildOrder[sceneBuildIndex], mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(s_BuildOrder[sceneBuildIndex], LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation { m_Done = false };
             s_Pending.Add((sceneName, mode, op));
             return op;
-        }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var scene = GetSceneByName(sceneName);
-            foreach (var g in scene.GetRootGameObjects()) g.DestroyNow();
-            s_Loaded.Remove(scene.m_Handle);
-            return new AsyncOperation();
         }
 
         // Loads what was asked since the last frame (those whose activation is allowed, in order).
@@ -104,7 +80,7 @@ namespace UnityEngine.SceneManagement
                     s_Loaded.RemoveAll(h => h != s_DontDestroyHandle);
                 }
                 int handle = NewScene(name);
-                if (mode == LoadSceneMode.Single) { s_ActiveHandle = handle; Time.LevelLoaded(); }
+                if (mode == LoadSceneMode.Single) s_ActiveHandle = handle;
                 op.Complete();
                 sceneLoaded?.Invoke(new Scene(handle), mode);
                 if (mode == LoadSceneMode.Single)

@@ -26,7 +26,6 @@ namespace UnityEngine
         internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
         public float length { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
-        public AnimationEvent[] events { get { return m_Events.ToArray(); } set { m_Events = new List<AnimationEvent>(value); } }
         public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
     }
 
@@ -43,7 +42,6 @@ namespace UnityEngine
         public float weight { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip.length; } }
-        public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
         internal WrapMode Mode
         {
             get
@@ -100,9 +98,6 @@ namespace UnityEngine
             else m_Queue.Add(animation);
         }
 
-        public void Stop() { m_Queue.Clear(); foreach (var s in States) Halt(s); }
-        public void Stop(string name) { var s = this[name]; if (s != null) Halt(s); }
-        public void Rewind() { foreach (var s in States) s.time = 0f; }
         public void Rewind(string name) { var s = this[name]; if (s != null) s.time = 0f; }
 
         bool Begin(string name, float fadeLength)

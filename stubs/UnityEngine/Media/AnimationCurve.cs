@@ -1,25 +1,17 @@
 // Stand-in for UnityEngine's AnimationCurve and Keyframe (the Unity engine is not here): Hermite interpolation
 // between keys by their tangents (an infinite tangent holds the value), wrap modes outside the keys.
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-        }
     }
 
     public class AnimationCurve
     {
         Keyframe[] m_Keys;
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-        public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } set { m_Keys = value.OrderBy(k => k.time).ToArray(); } }
         public int length { get { return m_Keys.Length; } }
         public WrapMode preWrapMode { get; set; }
         public WrapMode postWrapMode { get; set; }

@@ -4,24 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // length comes from the WAV header of the loaded file (0 when the file has none).
+    // The game's sounds are empty placeholders: a clip's length is 0.
     public class AudioClip : Object
     {
         public float length { get; internal set; }
-
-        internal void LoadWav(byte[] data)
-        {
-            if (data.Length < 12 || System.Text.Encoding.ASCII.GetString(data, 0, 4) != "RIFF") return;
-            int byteRate = 0;
-            for (int at = 12; at + 8 <= data.Length;)
-            {
-                string id = System.Text.Encoding.ASCII.GetString(data, at, 4);
-                int size = System.BitConverter.ToInt32(data, at + 4);
-                if (id == "fmt " && at + 20 <= data.Length) byteRate = System.BitConverter.ToInt32(data, at + 16);
-                if (id == "data") { if (byteRate > 0) length = (float)size / byteRate; return; }
-                at += 8 + size + (size & 1);
-            }
-        }
     }
 
     public class AudioSource : Behaviour

@@ -17,7 +17,6 @@ namespace UnityEngine
         public bool enableEmission { get { return m_Emission; } set { m_Emission = value; } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public bool isPlaying { get { return m_Playing; } }
-        public int particleCount { get { return m_Particles.Count; } }
 
         public struct EmissionModule
         {
@@ -27,7 +26,6 @@ namespace UnityEngine
         }
 
         public void Play() { if (!m_Playing) { m_Playing = true; m_Time = 0f; m_Owed = 0f; } }
-        public void Stop() { m_Playing = false; }
         public void Emit(int count) { for (int i = 0; i < count; i++) m_Particles.Add(StartLifetime); }
 
         void Update()

@@ -72,7 +72,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
         public Texture GetTexture(string name) { m_Textures.TryGetValue(name, out var v); return v; }
         public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
-        public Vector2 GetTextureOffset(string name) { m_Offsets.TryGetValue(name, out var v); return v; }
         public void SetTextureScale(string name, Vector2 value) { m_Scales[name] = value; }
         public Vector2 GetTextureScale(string name) { return m_Scales.TryGetValue(name, out var v) ? v : Vector2.one; }
     }
@@ -95,9 +94,6 @@ namespace UnityEngine
         public static void SetGlobalFloat(string name, float value) { s_Floats[name] = value; }
         public static void SetGlobalVector(string name, Vector4 value) { s_Vectors[name] = value; }
         public static void SetGlobalColor(string name, Color value) { s_Colors[name] = value; }
-        public static float GetGlobalFloat(string name) { s_Floats.TryGetValue(name, out var v); return v; }
-        public static Vector4 GetGlobalVector(string name) { s_Vectors.TryGetValue(name, out var v); return v; }
-        public static Color GetGlobalColor(string name) { s_Colors.TryGetValue(name, out var v); return v; }
     }
 
     public class Texture : Object
@@ -172,7 +168,6 @@ namespace UnityEngine
     {
         LOD[] m_LODs = new LOD[0];
         public void SetLODS(LOD[] lods) { m_LODs = (LOD[])lods.Clone(); }
-        public LOD[] GetLODs() { return (LOD[])m_LODs.Clone(); }
         public void RecalculateBounds() { } // no geometry is kept, so there are no bounds to measure
     }
 

@@ -31,7 +31,6 @@ namespace UnityEngine
         }
 
         // Enabled and on an active, live GameObject.
-        internal bool Live { get { return this != null && enabled && gameObject.activeInHierarchy; } }
     }
 
     public class BoxCollider : Collider

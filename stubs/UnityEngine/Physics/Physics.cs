@@ -80,7 +80,6 @@ namespace UnityEngine
 
         public int value;
         public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 
         // A name not yet known becomes the next user layer (8 up), as if set in the project's tag manager.
         public static int NameToLayer(string layerName)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Debug and its logger (the Unity engine is not here): messages go to
-// standard output, warnings and errors with a prefix; there is no scene view, so DrawRay draws nothing.
+// standard output, errors with a prefix; there is no scene view, so DrawRay draws nothing.
 using System;
 
 namespace UnityEngine
@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public static void Log(object message) => Write("", message);
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
-        public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogException(Exception exception) => Write("Exception: ", exception);
         public static void DrawRay(Vector3 start, Vector3 dir) { }

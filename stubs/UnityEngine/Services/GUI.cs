@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public static Event current { get; } = new Event();
         public EventType type => Input.GetMouseButtonUp(0) ? EventType.MouseUp : Input.GetMouseButtonDown(0) ? EventType.MouseDown : EventType.Repaint;
-        public Vector2 mousePosition => new Vector2(GUI.MouseX, GUI.MouseY);
         public EventType GetTypeForControl(int controlID) => type;
     }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -31,7 +30,6 @@ namespace UnityEngine
     {
         static readonly List<(KeyCode key, bool down)> pending = new List<(KeyCode, bool)>();
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static string[] joysticks = new string[0];
         static Touch[] touches = new Touch[0];
 
@@ -44,7 +42,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
+        public static float GetAxis(string axisName) => 0f; // no axis device (stick) is attached
         public static string[] GetJoystickNames() => joysticks;
 
         // Stand-in only: the injection API.
@@ -53,13 +51,11 @@ namespace UnityEngine
         public static void ReleaseMouseButton(int button) => pending.Add((KeyCode.Mouse0 + button, false));
         public static void PressKey(KeyCode key) => pending.Add((key, true));
         public static void ReleaseKey(KeyCode key) => pending.Add((key, false));
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
         public static void SetJoystickNames(string[] names) => joysticks = names;
-        public static void SetTouches(params Touch[] current) => touches = current;
 
         public static void ResetAll()
         {
-            pending.Clear(); held.Clear(); down.Clear(); up.Clear(); axes.Clear();
+            pending.Clear(); held.Clear(); down.Clear(); up.Clear();
             joysticks = new string[0];
             touches = new Touch[0];
             mousePosition = default;
