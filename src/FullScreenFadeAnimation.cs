@@ -12,11 +12,6 @@ public class FullScreenFadeAnimation : MonoBehaviour
     float elapsed;
     bool fadeComplete = true;
 
-    public Color ScreenOverlayColor
-    {
-        get { return overlayColor; }
-    }
-
     public bool IsFadeComplete
     {
         get { return fadeComplete; }

@@ -6,7 +6,6 @@ public class MapGoal : MonoBehaviour
 {
     public bool Active
     {
-        get { return gameObject.activeSelf; }
         set { gameObject.SetActive(value); }
     }
 
