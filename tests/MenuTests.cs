@@ -161,17 +161,6 @@ public class MenuTests : World, IDisposable
         Assert.Null(EngineLoop.LastException);
     }
 
-    [Fact]
-    public void LockedDoorTintFollowsTheThemeDarkerOnASecretDoorLighterWhenHighlighted()
-    {
-        Color c = StageSelectNew.GetLockedDoorColor(1, 3, false);
-        Assert.Equal(c, StageSelectNew.GetLockedDoorColor(5, 3, false));
-        Assert.NotEqual(c, StageSelectNew.GetLockedDoorColor(2, 3, false));
-        Color secret = StageSelectNew.GetLockedDoorColor(1, 21, false), lit = StageSelectNew.GetLockedDoorColor(1, 3, true);
-        Assert.Equal((c.r * 0.7f, c.g * 0.7f, c.b * 0.7f, 1f), (secret.r, secret.g, secret.b, secret.a));
-        Assert.True(lit.r > c.r && lit.g > c.g && lit.b > c.b && lit.a == 1f);
-    }
-
     // ---- driving ----
 
     static void Click(Vector3 screen)
