@@ -33,7 +33,7 @@ namespace UnityEngine
             Time.Advance(FrameStep);
             Input.BeginFrame();
             SceneManagement.SceneManager.ProcessPending();
-            foreach (var b in Live()) if (!b.m_Started) { b.m_Started = true; CallStart(b); }
+            foreach (var b in Live()) if (!b.m_Started) { b.m_Started = true; Call(b, "Start"); }
             Broadcast("FixedUpdate");
             RunCoroutines(Phase.Fixed);
             TriggerMessages.Process();
@@ -72,13 +72,6 @@ namespace UnityEngine
         {
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             return s_Behaviours.Where(b => b.m_Enabled && b.gameObject.activeInHierarchy).ToList();
-        }
-
-        static void CallStart(Behaviour b)
-        {
-            var m = FindMessage(b.GetType(), "Start", null);
-            if (m == null || m.GetParameters().Length != 0) return;
-            Invoke(b, m, null);
         }
 
         internal static void Broadcast(string message)

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal Transform m_Transform;
         internal bool m_ActiveSelf = true;
-        internal bool m_Awoken;
         internal int m_Scene;
         string m_Tag = "Untagged";
 
@@ -28,7 +27,6 @@ namespace UnityEngine
             m_Transform = new Transform();
             Attach(m_Transform);
             s_All.Add(this);
-            m_Awoken = true;
             foreach (var t in components) AddComponent(t);
         }
 
@@ -234,7 +232,6 @@ namespace UnityEngine
             var rt = root.m_Transform;
             if (parent != null) rt.SetParent(parent, worldSpace);
             if (position.HasValue) { rt.position = position.Value; rt.rotation = rotation.Value; }
-            foreach (var g in root.Subtree()) g.m_Awoken = true;
             root.m_ActiveSelf = false;
             root.SetActive(source.m_ActiveSelf);
             return root;
