@@ -43,14 +43,6 @@ public class GalleryTests : World
 
     static void Press(GameObject button) { button.SendMessage("OnClick"); }
 
-    static void Click(Vector3 screen)
-    {
-        Input.SetMousePosition(screen);
-        Input.PressMouseButton(0);
-        Input.ReleaseMouseButton(0);
-        Frames(1);
-    }
-
     static void ClickOn(string name) { Click(Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position)); }
 
     // The main menu's objects these scripts look up, built inactive and woken together as a scene load does.

@@ -16,18 +16,8 @@ public class InGameTests : World
     // A tap on a UI button through the UI camera.
     static void Tap(string button, int frames = 1)
     {
-        Input.SetMousePosition(UICamera.mainCamera.WorldToScreenPoint(Find(button).transform.position));
-        Input.PressMouseButton(0);
-        Input.ReleaseMouseButton(0);
-        Frames(frames);
-    }
-
-    static void Press(KeyCode key)
-    {
-        Input.PressKey(key);
-        Frames(1);
-        Input.ReleaseKey(key);
-        Frames(1);
+        Click(UICamera.mainCamera.WorldToScreenPoint(Find(button).transform.position));
+        Frames(frames - 1);
     }
 
     static string Bubble() { return Find("talk_bubble").transform.Find("DialogBox").GetComponent<UILabel>().text; }

@@ -85,10 +85,7 @@ public class MapTests : World, IDisposable
     // A click in GUI coordinates (y from the top): pressed and released before one frame.
     static void Click(float x, float y)
     {
-        Input.SetMousePosition(new Vector3(x, Screen.height - y, 0));
-        Input.PressMouseButton(0);
-        Input.ReleaseMouseButton(0);
-        Frames(1);
+        Click(new Vector3(x, Screen.height - y, 0));
     }
 
     // The program starts with the map tool's first scene (MapToolData) and goes to theme 8, stage 24.

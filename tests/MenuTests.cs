@@ -163,22 +163,6 @@ public class MenuTests : World, IDisposable
 
     // ---- driving ----
 
-    static void Click(Vector3 screen)
-    {
-        Input.SetMousePosition(screen);
-        Input.PressMouseButton(0);
-        Input.ReleaseMouseButton(0);
-        Frames(1);
-    }
-
-    static void Press(KeyCode key)
-    {
-        Input.PressKey(key);
-        Frames(1);
-        Input.ReleaseKey(key);
-        Frames(1);
-    }
-
     // A on the title, then a tap on the centred mansion (the last played, theme 1).
     static void ToStageSelectOfTheme1()
     {

@@ -57,13 +57,7 @@ public static class StageScene
 
     public static Vector3 OnScreen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
 
-    public static void Click(Vector3 world)
-    {
-        Input.SetMousePosition(OnScreen(world));
-        Input.PressMouseButton(0);
-        Input.ReleaseMouseButton(0);
-        EngineLoop.Frame();
-    }
+    public static void Click(Vector3 world) { World.Click(OnScreen(world)); }
 
     public static void Swipe(Vector3 world, Vector2 direction)
     {

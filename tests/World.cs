@@ -30,6 +30,23 @@ public abstract class World : IDisposable
 
     protected static void Frames(int n) { EngineLoop.Run(n); }
 
+    // A click at a screen point: pressed and released before one frame.
+    public static void Click(Vector3 screen)
+    {
+        Input.SetMousePosition(screen);
+        Input.PressMouseButton(0);
+        Input.ReleaseMouseButton(0);
+        Frames(1);
+    }
+
+    protected static void Press(KeyCode key)
+    {
+        Input.PressKey(key);
+        Frames(1);
+        Input.ReleaseKey(key);
+        Frames(1);
+    }
+
     public void Dispose()
     {
         if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
