@@ -34,7 +34,7 @@ public class Character : MonoBehaviour
 
     GameContext gc { get { return GameContext.GetInstance; } }
     Room Here { get { return RoomManager.GetInstance.GetFocusRoom(); } }
-    bool Free { get { return State is CharacterState.StandWait or CharacterState.Stop or CharacterState.Browse or CharacterState.LadderMiss; } }
+    bool Free { get { return State == CharacterState.StandWait || State == CharacterState.Stop || State == CharacterState.Browse || State == CharacterState.LadderMiss; } }
 
     void Awake()
     {
@@ -65,10 +65,10 @@ public class Character : MonoBehaviour
                 Rest();
         }
         Room room = Here;
-        if (room != null && (((State is CharacterState.Up or CharacterState.Right or CharacterState.Down or CharacterState.Left) && !room.isMove) ||
+        if (room != null && (((State == CharacterState.Up || State == CharacterState.Right || State == CharacterState.Down || State == CharacterState.Left) && !room.isMove) ||
                              (State == CharacterState.CompassJump && !room.isRotate)))
             Rest();
-        else if ((State is CharacterState.StandWait or CharacterState.Stop) && ((idle += Time.deltaTime) >= IdleTime || gc.AnnBrowse))
+        else if ((State == CharacterState.StandWait || State == CharacterState.Stop) && ((idle += Time.deltaTime) >= IdleTime || gc.AnnBrowse))
         {
             gc.AnnBrowse = false;
             Step(CharacterState.Browse, BrowseTime, null);
@@ -330,7 +330,7 @@ public class Character : MonoBehaviour
                 break;
             case RoomObject.ObjectType.Phone:
                 IPhoneAnimtion call = (IPhoneAnimtion)target;
-                RoomObject other = target is Phone phone ? phone.GetReceivePhone() : ((CellPhone)target).CallToAnotherCellPhone();
+                RoomObject other = target is Phone ? (RoomObject)((Phone)target).GetReceivePhone() : ((CellPhone)target).CallToAnotherCellPhone();
                 to = other.GetRoom();
                 Step(CharacterState.CallPutUp, 0.6f, () => { call.PlayAnimationPhoneOn(); gc.Audio.PlaySound("snd_Phone_pick"); Used(); });
                 Step(CharacterState.CallTeleport, 0.4f, () => MoveTo(to, other.transform.position.x));
@@ -499,7 +499,7 @@ public class Character : MonoBehaviour
     // Drops the plan, unless she is already leaving the stage (dying, or at the exit).
     bool ClearPlan()
     {
-        if (State is CharacterState.Die or CharacterState.Dead or CharacterState.Exit or CharacterState.Clear)
+        if (State == CharacterState.Die || State == CharacterState.Dead || State == CharacterState.Exit || State == CharacterState.Clear)
             return false;
         plan.Clear();
         step = null;
@@ -508,7 +508,7 @@ public class Character : MonoBehaviour
 
     void Rest()
     {
-        if (!(State is CharacterState.Dead or CharacterState.Clear or CharacterState.LadderMiss))
+        if (!(State == CharacterState.Dead || State == CharacterState.Clear || State == CharacterState.LadderMiss))
             SetState(CharacterState.Stop);
     }
 
@@ -517,7 +517,7 @@ public class Character : MonoBehaviour
     {
         State = state;
         idle = 0f;
-        Play(state is CharacterState.Idle or CharacterState.StandWait or CharacterState.Stop ? (inGas ? "idle_shake" : "idle") : state.ToString().ToLower());
+        Play(state == CharacterState.Idle || state == CharacterState.StandWait || state == CharacterState.Stop ? (inGas ? "idle_shake" : "idle") : state.ToString().ToLower());
     }
 
     void Play(string clip)

@@ -4,13 +4,13 @@
 /// </summary>
 public class PlayDataCollector
 {
-    public int ThemeLevel { get; private set; }
-    public int StageLevel { get; private set; }
-    public int StartCount { get; private set; }
-    public int RestartCount { get; private set; }
-    public int ClearCount { get; private set; }
-    public int PuzzleCount { get; private set; }
-    public int RoomMoveCount { get; private set; }
+    int ThemeLevel;
+    int StageLevel;
+    int StartCount;
+    int RestartCount;
+    int ClearCount;
+    int PuzzleCount;
+    int RoomMoveCount;
 
     public void OnStartStage(int theme, int stage)
     {

@@ -9,7 +9,7 @@ public class RoomsStageMain : MonoBehaviour
     void Awake()
     {
         GameContext gc = GameContext.GetInstance;
-        Stage field = gc.ThemeLevel == 99 ? new TutorailField(gc.stageLevel) : new GameField(gc.ThemeLevel, gc.stageLevel);
+        Stage field = gc.ThemeLevel == 99 ? (Stage)new TutorailField(gc.stageLevel) : new GameField(gc.ThemeLevel, gc.stageLevel);
         gc.stage = field;
         field.SetGameData();
     }

@@ -10,7 +10,6 @@ using UnityEngine.SceneManagement;
 public class StageSelectNew : MonoBehaviour
 {
     const string DoorName = @"^TB?(\d\d)S(\d\d)$";
-    static readonly Color[] lockTints = { new Color(0.3f, 0.35f, 0.45f), new Color(0.45f, 0.35f, 0.25f), new Color(0.3f, 0.4f, 0.3f), new Color(0.4f, 0.3f, 0.45f) };
 
     readonly List<(GameObject door, int theme, int level)> doors = new List<(GameObject, int, int)>();
     ControlUIPanel cUIPanel;
@@ -116,12 +115,10 @@ public class StageSelectNew : MonoBehaviour
         RefreshLayer(true);
     }
 
-    // The tint of a locked door's lock: the theme's colour, darker on a secret door, lighter when highlighted.
+    // The tint of a locked door's lock. The real tints are art that is not here: one plain grey placeholder.
     public static Color GetLockedDoorColor(int theme, int level, bool highlighted)
     {
-        Color c = lockTints[(theme + 3) % 4] * (level > 20 ? 0.7f : 1f);
-        c.a = 1f;
-        return highlighted ? Color.Lerp(c, Color.white, 0.5f) : c;
+        return new Color(0.5f, 0.5f, 0.5f);
     }
 
     // A door's art under its "Parent" as in InGameLevelSelectPanel: a locked door shows the tinted lock, an open

@@ -44,7 +44,7 @@ public class WoodenDoll : Enemy
 
 	IEnumerator Start()
 	{
-		StartCoroutine(base.Start());
+		base.Start();
 		IsNowMoving = false;
 		
 		controller = GetComponent<CharacterController>();

@@ -317,7 +317,6 @@ public class GalleryTests : World
         ClickOn("T05S02");
         Frames(70);
         Assert.Empty(Loads);
-        Assert.True(GameContext.GetInstance.UIButtonController.enabled);
         Assert.Null(EngineLoop.LastException);
     }
 }

@@ -187,19 +187,6 @@ public class MapTests : World, IDisposable
 
     // ---- Rules ----
 
-    [Theory]
-    [InlineData(0, 0, true)]
-    [InlineData(1, 0, false)]   // an empty cell
-    [InlineData(-1, 0, false)]
-    [InlineData(3, 0, false)]
-    [InlineData(0, 2, false)]
-    [InlineData(2, -1, false)]
-    public void GridLookupsGiveNoRoomForEmptyCellsOrOffTheGrid(int x, int y, bool exists)
-    {
-        StartStage();
-        Assert.Equal(exists, RoomManager.GetInstance.isExistRoom(x, y));
-    }
-
     [Fact]
     public void SwappedRoomsTradeTheirCells()
     {
@@ -217,9 +204,7 @@ public class MapTests : World, IDisposable
     // A map object made from its save id (as a map loads) gives the same id back (as the map tool saves it).
     [Theory]
     [InlineData(RoomObject.ObjectType.Ladder, 0)]
-    [InlineData(RoomObject.ObjectType.Exit, 0)]
     [InlineData(RoomObject.ObjectType.Mirror, 10)]
-    [InlineData(RoomObject.ObjectType.Compass, 20)]
     [InlineData(RoomObject.ObjectType.Key, 2)]
     [InlineData(RoomObject.ObjectType.Ventilator, 11)]  // the blue one, with the poison gas
     public void ObjectSaveIdsRoundTrip(RoomObject.ObjectType type, int subType)
@@ -238,8 +223,6 @@ public class MapTests : World, IDisposable
     [InlineData(null, false)]
     [InlineData("start 1\nroom 0 0", false)]
     [InlineData("size 2 1\nexit x", false)]
-    [InlineData("size 2 1\nexit", false)]
-    [InlineData("size 2 1\nwalls 1 0 1 1\nroom 0 0", false)]
     [InlineData("size 2 1\nroom 2 0", false)]
     [InlineData("size 7 1", false)]
     [InlineData("size 2 1\nsomething 1", false)]

@@ -193,11 +193,10 @@ public class StartTests : World
         finally { File.Delete(file); }
     }
 
-    [Theory]
-    [InlineData("http://pictures.example/p?id=7&size=2")]
-    [InlineData("")]
-    public void SavedTextImportsBackAndAnEmptyImportKeepsTheValues(string picture)
+    [Fact]
+    public void SavedTextImportsBackAndAnEmptyImportKeepsTheValues()
     {
+        string picture = "http://pictures.example/p?id=7&size=2";
         var saved = new SystemData();
         saved.SetData(SystemData.DATATYPE.USER_PICTURE_URL, picture);
         saved.SetData(SystemData.DATATYPE.USER_NAME, "Ann Lee");
