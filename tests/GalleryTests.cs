@@ -194,13 +194,30 @@ public class GalleryTests : World
         Assert.Null(EngineLoop.LastException);
     }
 
+    // A trophy earned after the last save (as at a clear) is saved when the game quits.
+    [Fact]
+    public void QuittingSavesATrophyEarnedSinceTheLastSave()
+    {
+        BuildMainMenu();
+        for (int i = 0; i < 30; i++) SaveDataManager.GetInstance.SetGameOverCount();
+        GameContext.GetInstance.trophyData.RefreshTrophyGetState();
+        Application.Quit();
+        Restart();
+        BuildMainMenu();
+        Assert.Equal(1, SaveDataManager.GetInstance.GetTrophyGetState()[Trophy.Clumsy_Explorer]);
+    }
+
     [Fact]
     public void GalleryShowsAnEarnedTrophysEarnedTextAndAnotherTrophysGoal()
     {
         BuildMainMenu();
         for (int i = 0; i < 30; i++) SaveDataManager.GetInstance.SetGameOverCount();
         GameContext.GetInstance.trophyData.RefreshTrophyGetState();
-        FromMansions("TrophyButton");
+        ui.SetSceneState(ControlUIPanel.SceneState.THEME);
+        Input.SetAxis("3rd axis", 1);   // the pad's left trigger, pulled and let go
+        Frames(1);
+        Input.SetAxis("3rd axis", 0);
+        Frames(40);
         Assert.Equal(ControlUIPanel.SceneState.TROPHY, ui.CurrSceneState);
         Assert.True(gallery.menu_Trophies.activeSelf);
 

@@ -109,11 +109,12 @@ public class MapTests : World, IDisposable
         Assert.Empty(tool.GetCreateRooms());
 
         // A 2 by 1 map: the width "+" button, then each empty cell's button opens the room window (at 740,160), where
-        // the wall buttons, the ANN, EXIT and Key toggles and "Create" are pressed.
+        // the wall buttons, the ANN, EXIT and Key toggles and "Create" are pressed; room 0's event id is typed in.
         Click(587, 657);
         Click(570, 370);                                    // cell 0,0
         Click(930, 195); Click(930, 365); Click(845, 280);  // up, down and left walls
         Click(940, 310); Click(840, 480);                   // ANN (the start), a key
+        Click(1000, 580); Input.TypeText("7"); Frames(1);   // the event room id field
         Click(790, 635);                                    // Create
         Click(700, 370);                                    // cell 1,0
         Click(930, 195); Click(930, 365); Click(1020, 280); // up, down and right walls
@@ -132,6 +133,7 @@ public class MapTests : World, IDisposable
         Assert.Equal(new[] { 1, 0, 1, 1 }, rooms[0].GetRoomData().GetWall());
         Assert.Equal(new[] { 1, 1, 1, 0 }, rooms[1].GetRoomData().GetWall());
         Assert.Equal(new[] { 1200 }, rooms[0].GetRoomData().GetGeneralObject().Select(o => o.ID));
+        Assert.Equal(7, rooms[0].GetRoomData().GetEventRoomID());
         Assert.Same(rooms[0], tool.startRoom);
         Assert.Same(rooms[1], tool.exitRoom);
         var marks = (string[])typeof(MapTool).GetField("stageString", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tool);

@@ -96,6 +96,17 @@ public class MenuTests : World, IDisposable
         Frames(2);
         Assert.Equal(ControlUIPanel.SceneState.NOTICE, Panels().CurrSceneState);
         Assert.False(Application.quitRequested);
+        Input.SetAxis("6th axis", -1);     // the pad's D-pad left, then let go: OK is selected
+        Frames(1);
+        Input.SetAxis("6th axis", 0);
+        Frames(1);
+        Assert.Equal("popup_btn_touch", GameObject.Find("QuitConfirm").GetComponentInChildren<UISprite>().spriteName);
+        Press(KeyCode.Escape);             // closes just the quit notice; the hidden notices get nothing
+        Assert.Equal(ControlUIPanel.SceneState.MAIN, Panels().CurrSceneState);
+        Assert.Null(EngineLoop.LastException);
+        Frames(30);                        // the title wakes its buttons 0.7 s after a back step
+        Press(KeyCode.Escape);
+        Frames(2);
         Click(UiCamera().WorldToScreenPoint(GameObject.Find("QuitConfirm").transform.position));
         Assert.True(Application.quitRequested);
         Assert.Null(EngineLoop.LastException);
@@ -325,6 +336,11 @@ public class MenuTests : World, IDisposable
         }
         quit.AddComponent<QuitGame>();
         control.QuitNotice = quit;
+        // The other notices, hidden (one object stands for them all).
+        GameObject notice = Go("UnderworldWarningNotice", panels.transform);
+        notice.SetActive(false);
+        notice.AddComponent<UnderworldWarning>();
+        control.InitNotice = control.SaveNotice = control.LoadNotice = control.SupportNotice = control.UnderworldWarningNotice = notice;
 
         // The mansion board: four exteriors 350 apart, tapped through the UI camera on layer UI3.
         GameObject themePanel = Go("ThemePanel", panels.transform);

@@ -107,6 +107,10 @@ public class StartTests : World
         Assert.Equal("Deutsch", Text("LanguageButton/Label"));
         Assert.True(GameObject.Find("MusicButton").GetComponent<UIButtonMessage>().enabled);
         Assert.Null(EngineLoop.LastException);
+
+        Application.Quit();
+        Restart();   // a new start plays the UI's sounds at the saved volume
+        Assert.Equal(0.66f, NGUITools.soundVolume);
     }
 
     [Fact]
@@ -125,6 +129,11 @@ public class StartTests : World
         Click("InitializeButton");
         Assert.Equal(ControlUIPanel.SceneState.NOTICE, menu.Panels.CurrSceneState);
         Assert.Equal(("\nReset", ""), (Text("InitNotice/Title"), Text("SEButton/Label")));
+        Press(KeyCode.Escape);   // closes just this notice; the hidden ones get nothing
+        Assert.Equal(ControlUIPanel.SceneState.SETTING, menu.Panels.CurrSceneState);
+        Assert.Null(GameObject.Find("InitNotice"));
+        Assert.Null(EngineLoop.LastException);
+        Click("InitializeButton");
         Click("InitNotice/Confirm");
         Assert.Equal((0, true, 1), (sdm.GetGoldenPuzzle(1, 2), sdm.GetLockedStage(1, 3), gc.stageLevel));
         Assert.Equal((ControlUIPanel.SceneState.SETTING, "Sound"), (menu.Panels.CurrSceneState, Text("SEButton/Label")));
@@ -290,6 +299,13 @@ public class StartTests : World
             Panels = panels.AddComponent<ControlUIPanel>();
             Panels.InitNotice = init;
             Panels.SupportNotice = support;
+            // The other notices, hidden: a back press is sent to all six.
+            Panels.SaveNotice = Child(root, "SaveNotice");
+            Panels.LoadNotice = Child(root, "LoadNotice");
+            Panels.QuitNotice = Child(root, "QuitNotice");
+            Panels.UnderworldWarningNotice = Child(root, "UnderworldWarningNotice");
+            foreach (var hidden in new[] { Panels.SaveNotice, Panels.LoadNotice, Panels.QuitNotice, Panels.UnderworldWarningNotice })
+                hidden.SetActive(false);
             root.SetActive(true);
             Frames(1);
         }

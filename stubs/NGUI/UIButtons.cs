@@ -55,8 +55,14 @@ public class UIButtonSound : MonoBehaviour
 
 public static class NGUITools
 {
-    public static float soundVolume = 1f;
     static AudioSource s_Source;
+
+    // Kept in PlayerPrefs, as the plug-in keeps it across runs.
+    public static float soundVolume
+    {
+        get { return PlayerPrefs.GetFloat("Sound", 1f); }
+        set { PlayerPrefs.SetFloat("Sound", value); }
+    }
 
     // Plays the clip once on a shared AudioSource kept across scenes, scaled by soundVolume.
     public static void PlaySound(AudioClip clip, float volume = 1f)

@@ -178,9 +178,11 @@ namespace UnityEngine
         }
         public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
 
+        // As Unity, an inactive object gets no messages.
         internal bool Deliver(string methodName, object value)
         {
             bool any = false;
+            if (!activeInHierarchy) return false;
             foreach (var c in m_Components.ToList())
             {
                 if (!(c is MonoBehaviour mb) || c.m_Destroyed) continue;

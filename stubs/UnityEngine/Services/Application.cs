@@ -46,10 +46,13 @@ namespace UnityEngine
             }
         }
 
+        // As the player ends: the scripts get OnApplicationQuit, then the prefs are saved.
         public static void Quit()
         {
-            PlayerPrefs.Save();
+            if (quitRequested) return;
             quitRequested = true;
+            EngineLoop.Broadcast("OnApplicationQuit");
+            PlayerPrefs.Save();
         }
 
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);

@@ -2,7 +2,8 @@
 // controls answer the injected mouse: a control is clicked when mouse button 0 went down this frame
 // inside its Rect, in GUI coordinates (y from the top, relative to the enclosing groups and windows).
 // OnGUI runs once a frame, so Event.current reports that frame's mouse event: MouseUp, else MouseDown,
-// else Repaint. Text fields cannot be typed into: they return their text.
+// else Repaint. A click in a text field gives it the keyboard (a click elsewhere takes it away): it takes
+// Input.inputString and Backspace.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -31,6 +32,7 @@ namespace UnityEngine
         static readonly Stack<(float x, float y)> origins = new Stack<(float, float)>();
         static float ox, oy, dragX, dragY;
         static int windowId, dragId = -1;
+        static Rect? focus; // the text field with the keyboard, by its Rect
 
         static float AbsX => Input.mousePosition.x;
         static float AbsY => Screen.height - Input.mousePosition.y;
@@ -42,8 +44,16 @@ namespace UnityEngine
         public static bool Button(Rect position, string text) => Clicked(position);
         public static void Label(Rect position, string text) { }
         public static bool Toggle(Rect position, bool value, string text) => Clicked(position) ? !value : value;
-        public static string TextField(Rect position, string text) => text;
-        public static string TextArea(Rect position, string text, int maxLength) => text;
+        public static string TextField(Rect position, string text) => TextArea(position, text, int.MaxValue);
+
+        public static string TextArea(Rect position, string text, int maxLength)
+        {
+            if (Input.GetMouseButtonDown(0)) focus = Clicked(position) ? position : focus == position ? null : focus;
+            if (focus != position) return text;
+            text = (text ?? "") + Input.inputString;
+            if (Input.GetKeyDown(KeyCode.Backspace) && text.Length > 0) text = text.Substring(0, text.Length - 1);
+            return text.Length > maxLength ? text.Substring(0, maxLength) : text;
+        }
 
         // Cells share the Rect: xCount columns, as many rows as needed.
         public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)

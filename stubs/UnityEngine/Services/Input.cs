@@ -1,8 +1,9 @@
 // Stand-in for UnityEngine's Input (the Unity engine is not here): there are no devices, so the host
-// and tests inject the state with the stand-in-only Set*/Press*/Release*/ResetAll calls. A press or
-// release shows through GetKeyDown/GetKeyUp (GetMouseButtonDown/Up) for exactly the frame that
-// follows it: EngineLoop calls BeginFrame at the start of each frame. Held keys stay held until
-// released. Mouse buttons are KeyCode.Mouse0.. internally.
+// and tests inject the state with the stand-in-only Set*/Press*/Release*/TypeText/ResetAll calls. An
+// axis (a pad's stick, D-pad or trigger) holds what SetAxis gave it until set again. A press
+// or release shows through GetKeyDown/GetKeyUp (GetMouseButtonDown/Up), and typed text through
+// inputString, for exactly the frame that follows it: EngineLoop calls BeginFrame at the start of each
+// frame. Held keys stay held until released. Mouse buttons are KeyCode.Mouse0.. internally.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,8 +33,11 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static string[] joysticks = new string[0];
         static Touch[] touches = new Touch[0];
+        static string typed = "";
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; private set; }
+        public static string inputString { get; private set; } = "";
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetKey(KeyCode key) => held.Contains(key);
@@ -42,7 +46,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
-        public static float GetAxis(string axisName) => 0f; // no axis device (stick) is attached
+        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float value) ? value : 0f;
         public static string[] GetJoystickNames() => joysticks;
 
         // Stand-in only: the injection API.
@@ -51,11 +55,15 @@ namespace UnityEngine
         public static void ReleaseMouseButton(int button) => pending.Add((KeyCode.Mouse0 + button, false));
         public static void PressKey(KeyCode key) => pending.Add((key, true));
         public static void ReleaseKey(KeyCode key) => pending.Add((key, false));
+        public static void TypeText(string text) => typed += text;
+        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
         public static void SetJoystickNames(string[] names) => joysticks = names;
 
         public static void ResetAll()
         {
             pending.Clear(); held.Clear(); down.Clear(); up.Clear();
+            typed = inputString = "";
+            axes.Clear();
             joysticks = new string[0];
             touches = new Touch[0];
             mousePosition = default;
@@ -69,6 +77,7 @@ namespace UnityEngine
             foreach (var (key, isDown) in pending)
                 if (isDown ? held.Add(key) : held.Remove(key)) (isDown ? down : up).Add(key);
             pending.Clear();
+            (inputString, typed) = (typed, "");
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's PlayerPrefs (the Unity engine is not here): string key/value pairs kept
 // in <persistentDataPath>/PlayerPrefs.json, written by Save (and Application.Quit) and read back on
-// first use. Values are stored with the type letter s (string).
+// first use. Values are stored with their type letter: s (string) or f (float).
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.Json;
 
@@ -21,6 +22,8 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out string v) && v[0] == 's' ? v.Substring(1) : defaultValue;
         public static void SetString(string key, string value) => Prefs[key] = "s" + value;
+        public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out string v) && v[0] == 'f' ? float.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
+        public static void SetFloat(string key, float value) => Prefs[key] = "f" + value.ToString("R", CultureInfo.InvariantCulture);
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
 
         public static void Save()
