@@ -228,9 +228,11 @@ public class Character : MonoBehaviour
         inGas = true;
         if (State != CharacterState.Move)
             return;
-        // The gas bars the way: she steps back out of it.
+        // The gas bars the way: she steps back out of it, no further than the room she stands in allows.
         ClearPlan();
-        Walk(transform.position.x - heading * GasStepBack);
+        Room room = RoomAt(transform.position);
+        float back = transform.position.x - heading * GasStepBack;
+        Walk(room != null ? Inside(room, back) : back);
     }
 
     public void EscapePosiongasArea()

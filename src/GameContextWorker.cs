@@ -124,6 +124,7 @@ public class GameContextWorker : MonoBehaviour
         // GC is refreshed every frame, so methods reading GC fail only if they run before the
         // first Update.
         GC = GameContext.GetInstance;
+        GC.IsGamePadConnected = XBoxController.GetInstance.IsEnableController();
         GC.Update(Time.deltaTime);
     }
 

@@ -93,7 +93,7 @@ public class InGameTests : World
         Clean();
     }
 
-    // With a pad connected, Start pauses with Resume preselected, and A picks it.
+    // With a pad connected, Start pauses with Resume preselected, the D-pad moves the selection, and A picks it.
     [Fact]
     public void PadStartPausesWithResumeSelectedAndAResumes()
     {
@@ -101,6 +101,11 @@ public class InGameTests : World
         Input.SetJoystickNames(new[] { "Controller (Xbox One For Windows)" });
         Press(KeyCode.Joystick1Button7);
         Assert.Equal((InGameUIPanelManager.UIState.PAUSE, true), (Panels.state, GC.IsPause));
+        Assert.Equal("pmenu_Resume_touch", Find("Resume_button").GetComponentInChildren<UISprite>().spriteName);
+        Action<float> dPad = v => { Input.SetAxis("7th axis", v); Frames(1); Input.SetAxis("7th axis", 0); Frames(2); };
+        dPad(-1);   // down, let go
+        Assert.Equal("endStage_replay_touch", Find("Restart_button").GetComponentInChildren<UISprite>().spriteName);
+        dPad(1);    // up
         Assert.Equal("pmenu_Resume_touch", Find("Resume_button").GetComponentInChildren<UISprite>().spriteName);
         Frames(20);
         Press(KeyCode.Joystick1Button0);
@@ -130,6 +135,7 @@ public class InGameTests : World
         Assert.Same(hers, RoomAt(0, 0));
         Assert.Equal(start, hers.transform.position);
         Assert.Equal("0", Find("Undo").GetComponentInChildren<UILabel>().text);
+        Frames(60);     // the lamp's line on the move ends
 
         Tap("Hint");
         Assert.Equal("No hints left.", Bubble());
@@ -164,16 +170,20 @@ public class InGameTests : World
         Clean();
     }
 
-    // The level's name shows, and the stage's first tutorial event (as she stands in her room) has the lamp speak.
+    // The level's name shows, and the stage's tutorial lines show in turn as it is played: as she stands in her
+    // room, when her room has slid up beside the key's room, and when she has the key.
     [Fact]
     public void FirstStageShowsItsNameAndTheLampsTutorialDialog()
     {
         StageScene.Start(1, 1);
         Assert.Equal("Spring 1", Find("LevelName").GetComponentInChildren<UILabel>().text);
-        EventManager events = Find("Gear").GetComponent<EventManager>();
-        Assert.Equal("Slide the room with the key down beside you.", Bubble());
-        Assert.True(events.levelEvent.events[0].isEventClear);
-        Assert.False(events.levelEvent.events[1].eventStart);
+        Assert.Equal("Slide your room up, next to the room with the key.", Bubble());
+        StageScene.Swipe(RoomAt(0, 0).transform.position, Vector2.up);
+        Frames(60);
+        Assert.Equal("Good! Now go and take the key.", Bubble());
+        StageScene.Click(RoomAt(1, 1).transform.position);
+        Frames(90);
+        Assert.Equal("I have the key! Now slide this room down, next to the exit.", Bubble());
         Clean();
     }
 

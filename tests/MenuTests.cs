@@ -65,6 +65,11 @@ public class MenuTests : World, IDisposable
         Assert.Equal(ControlUIPanel.SceneState.STAGES, Panels().CurrSceneState);
         Assert.Equal(new[] { "T01S01", "T01S02", "T01S06", "TB01S21" }, ActiveDoors());
         Assert.Equal(MainMansion.MainMenuState.Fade, UnityEngine.Object.FindObjectOfType<MainMansion>().STATE);
+        Assert.False(GameObject.Find("BackButton").transform.Find("XBox_LeftArrow").gameObject.activeSelf);
+        Input.SetJoystickNames(new[] { "Controller (Xbox One For Windows)" });   // a pad is listed: its icons show
+        Frames(1);
+        Assert.True(GameObject.Find("BackButton").transform.Find("XBox_LeftArrow").gameObject.activeSelf);
+        Input.SetJoystickNames(new string[0]);
 
         Click(Camera.main.WorldToScreenPoint(GameObject.Find("T01S01").transform.position));
         Frames(50);

@@ -124,6 +124,19 @@ public class PlayTests : World, IDisposable
         Assert.Equal(opens, field.mainCharacter == null && !GameContext.GetInstance.isGameStart);
     }
 
+    // She walks from A into B and meets the gas there: she steps back out of it, but not out of B.
+    [Fact]
+    public void TheHeroStepsBackFromTheGasAndStaysInHerRoom()
+    {
+        GameField field = Play("gas");
+        Room b = RoomAt(1, 0);
+        StageScene.Click(b.transform.position);
+        Frames(90);
+        AssertClean();
+        Assert.Same(b, RoomManager.GetInstance.GetFocusRoom());
+        Assert.InRange(field.mainCharacter.transform.position.x - b.transform.position.x, -Room.ROOMWIDTH / 2, -5.5f);
+    }
+
     // Each room object used once by the player in the hero's room (a click on it; the compass by its room's rotate
     // arrow; the mirror by a swipe of her room): the board before and after.
     [Theory]
