@@ -214,10 +214,8 @@ public class GalleryTests : World
         for (int i = 0; i < 30; i++) SaveDataManager.GetInstance.SetGameOverCount();
         GameContext.GetInstance.trophyData.RefreshTrophyGetState();
         ui.SetSceneState(ControlUIPanel.SceneState.THEME);
-        Input.SetAxis("3rd axis", 1);   // the pad's left trigger, pulled and let go
-        Frames(1);
-        Input.SetAxis("3rd axis", 0);
-        Frames(40);
+        Press("3rd axis", 1);   // the pad's left trigger, pulled and let go
+        Frames(39);
         Assert.Equal(ControlUIPanel.SceneState.TROPHY, ui.CurrSceneState);
         Assert.True(gallery.menu_Trophies.activeSelf);
 

@@ -102,10 +102,9 @@ public class InGameTests : World
         Press(KeyCode.Joystick1Button7);
         Assert.Equal((InGameUIPanelManager.UIState.PAUSE, true), (Panels.state, GC.IsPause));
         Assert.Equal("pmenu_Resume_touch", Find("Resume_button").GetComponentInChildren<UISprite>().spriteName);
-        Action<float> dPad = v => { Input.SetAxis("7th axis", v); Frames(1); Input.SetAxis("7th axis", 0); Frames(2); };
-        dPad(-1);   // down, let go
+        Press("7th axis", -1);   // the D-pad down, let go
         Assert.Equal("endStage_replay_touch", Find("Restart_button").GetComponentInChildren<UISprite>().spriteName);
-        dPad(1);    // up
+        Press("7th axis", 1);    // up
         Assert.Equal("pmenu_Resume_touch", Find("Resume_button").GetComponentInChildren<UISprite>().spriteName);
         Frames(20);
         Press(KeyCode.Joystick1Button0);

@@ -101,10 +101,7 @@ public class MenuTests : World, IDisposable
         Frames(2);
         Assert.Equal(ControlUIPanel.SceneState.NOTICE, Panels().CurrSceneState);
         Assert.False(Application.quitRequested);
-        Input.SetAxis("6th axis", -1);     // the pad's D-pad left, then let go: OK is selected
-        Frames(1);
-        Input.SetAxis("6th axis", 0);
-        Frames(1);
+        Press("6th axis", -1);             // the pad's D-pad left, then let go: OK is selected
         Assert.Equal("popup_btn_touch", GameObject.Find("QuitConfirm").GetComponentInChildren<UISprite>().spriteName);
         Press(KeyCode.Escape);             // closes just the quit notice; the hidden notices get nothing
         Assert.Equal(ControlUIPanel.SceneState.MAIN, Panels().CurrSceneState);

@@ -47,6 +47,15 @@ public abstract class World : IDisposable
         Frames(1);
     }
 
+    // A pad axis (stick, D-pad or trigger) pushed to value for a frame, then let go for a frame.
+    protected static void Press(string axis, float value)
+    {
+        Input.SetAxis(axis, value);
+        Frames(1);
+        Input.SetAxis(axis, 0);
+        Frames(1);
+    }
+
     public void Dispose()
     {
         if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
