@@ -131,9 +131,15 @@ public class AdditionalArt : MonoBehaviour
             }
 
             // A step of 0.2 per frame gives five frames: alpha 1, 0.8, ..., 0.2 when fading out.
-            // The final value of 0 or 1 is never written.
+            // The final value of 0 or 1 is written after the loop.
             fadeProgress += fadeVal;
             yield return 0;
+        }
+
+        color.a = onoff ? 0f : 1f;
+        foreach (Renderer c in cats)
+        {
+            c.material.SetColor("_Color", color);
         }
 
         yield return 0;
