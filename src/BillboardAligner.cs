@@ -14,8 +14,8 @@ public class BillboardAligner : MonoBehaviour {
 		if(isInverted) {
 			Vector3 target = transform.position-Camera.main.transform.position;
 			if(isFixedY) {
-				target.y = transform.position.y;
-				transform.LookAt(target);
+				target.y = 0;
+				transform.LookAt(transform.position + target);
 			} else {
 				// LookRotation faces along the camera-to-object direction, away from the camera.
 				transform.rotation = Quaternion.LookRotation(target);
