@@ -23,6 +23,7 @@ public class Bomb : RoomObject
     FXFactory _fxFactory;
     Animation ani;
 	GameObject spark;
+	bool m_bExploding;
 
 	protected override void Awake ()
     {
@@ -43,7 +44,7 @@ public class Bomb : RoomObject
 		base.Update ();
 		if (coll != null && myRoom != null)
         {
-			if (myRoom.onFocus)
+			if (myRoom.onFocus && !m_bExploding)
 				coll.enabled = true;
 			else
 				coll.enabled = false;
@@ -63,6 +64,7 @@ public class Bomb : RoomObject
     public void ExplodeBomb()
     {
         m_bIsNowBombing = true;
+        m_bExploding = true;
         GetComponent<Collider>().enabled = false;
         StartCoroutine(ExplosionTimeLimit());
     }
@@ -109,6 +111,7 @@ public class Bomb : RoomObject
 
 		Instantiate(fxFactory.RoomEffects[(int)FXFactory.RoomEffectType.ExplosionSmoke], bombEffectTrans.position, Quaternion.identity);
         
+		m_bExploding = false;
 		GetComponent<Collider>().enabled = true;
 		spark.SetActive(false);
 		PlayAnimation ("idle");
