@@ -95,8 +95,8 @@ public class CameraControl : MonoBehaviour {
             Vector2 touch0 = Input.GetTouch(0).position;
             Vector2 touch1 = Input.GetTouch(1).position;
 
-            // The baseline distance is set only when both touches begin in the same frame.
-            if (Input.GetTouch(0).phase == TouchPhase.Began && Input.GetTouch(1).phase == TouchPhase.Began)
+            // The baseline distance is set when either touch begins.
+            if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
             {
                 nowDistance = Vector2.Distance(touch0, touch1);
                 oldDistance = nowDistance;
@@ -148,10 +148,10 @@ public class CameraControl : MonoBehaviour {
                 oldDistance = nowDistance;
             }
             
-            // The zoom state is decided only when both fingers lift in the same frame. Bands:
+            // The zoom state is decided when either finger lifts. Bands:
             // [-115, -90) NoZoom, [-90, -65] HalfZoom, above -65 FullZoom. Each branch runs only
             // on a change of state, so the depth camera is resized once per transition.
-            if (Input.GetTouch(0).phase == TouchPhase.Ended && Input.GetTouch(1).phase == TouchPhase.Ended)
+            if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(1).phase == TouchPhase.Ended)
             {
                 if (myTrans.position.z < -90f && myTrans.position.z >= -115f && zoomState != ZoomState.NoZoom)
                 {
