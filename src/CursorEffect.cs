@@ -17,7 +17,7 @@ public class CursorEffect : MonoBehaviour {
         // The z given to ScreenToWorldPoint is a distance from the camera, not a world z
         // coordinate.
         Vector3 worldPosition = Camera.main.ScreenToWorldPoint(
-            new Vector3(mousePos.x, mousePos.y, transform.position.z));
+            new Vector3(mousePos.x, mousePos.y, Camera.main.WorldToScreenPoint(transform.position).z));
         transform.position = worldPosition;
     }
 }
