@@ -12,6 +12,7 @@ public class DepthCamera : MonoBehaviour {
     Transform myTrans;
     Camera myCamera;
     float normalZoomSize;
+    bool zoomSizeByChange;
 
 
     Transform BGWall_D;
@@ -84,6 +85,7 @@ public class DepthCamera : MonoBehaviour {
     {
         if (GameContext.GetInstance.Zoom == ZoomState.NoZoom)
         {
+            zoomSizeByChange = false;
             if (myCamera.orthographicSize != fixedSize)
             {
                 myCamera.orthographicSize = fixedSize;
@@ -97,9 +99,12 @@ public class DepthCamera : MonoBehaviour {
             tempDepthPos.z = myTrans.position.z;
 
             myTrans.position = tempDepthPos;
-            // While zoomed, the follow sets 1.2 times the base size every frame. This overrides
-            // the size animated by CameraSizeChange.
-            myCamera.orthographicSize = fixedSize * 1.2f;
+            // While zoomed, the follow sets 1.2 times the base size every frame unless
+            // CameraSizeChange animates the size for the zoom state.
+            if (!zoomSizeByChange)
+            {
+                myCamera.orthographicSize = fixedSize * 1.2f;
+            }
         }
     }
 
@@ -107,6 +112,7 @@ public class DepthCamera : MonoBehaviour {
 
     public void DepthCameraSizeChangeByZoom(ZoomState state)
     {
+        zoomSizeByChange = state == ZoomState.FullZoom || state == ZoomState.In || state == ZoomState.Out;
         StartCoroutine(CameraSizeChange(state));
     }
 
