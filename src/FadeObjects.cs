@@ -59,7 +59,8 @@ public class FadeObjects : MonoBehaviour
 		{
 			do
 			{
-				
+				yield return null;
+				startTime += Time.deltaTime;
 			}
 			while (startTime < endTime);
 		}
