@@ -565,8 +565,8 @@ public class GameClear : MonoBehaviour
 
     IEnumerator ShowPuzzleLamp(int nBubbleTextIndex, bool bIsEnableCostume = false, bool bIsUnLockNextTheme = false, bool bIsClearPerfect = false)
     {
-        // Only counts 1 to 3 show the lamp bubble. With any other count, buttons are not
-        // re-enabled here.
+        // Only counts 1 to 3 show the lamp bubble. With any other count, buttons are
+        // re-enabled at once.
         if (nBubbleTextIndex > 0 && nBubbleTextIndex <= 3)
         {
 			GameContext gameContext = GameContext.GetInstance;
@@ -592,6 +592,10 @@ public class GameClear : MonoBehaviour
 
             yield return new WaitForSeconds(0.5f);
 
+            GameContext.GetInstance.UIButtonController.enabled = true;
+        }
+        else
+        {
             GameContext.GetInstance.UIButtonController.enabled = true;
         }
     }
