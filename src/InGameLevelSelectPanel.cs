@@ -261,11 +261,11 @@ public class InGameLevelSelectPanel : MonoBehaviour
             }
         }
 
-        if (XBoxController.GetInstance.IsKeyUp_LB())
+        if (m_bIsShow && XBoxController.GetInstance.IsKeyUp_LB())
         {
             OnClick_SelectLayer0();
         }
-        if (XBoxController.GetInstance.IsKeyUp_RB())
+        if (m_bIsShow && XBoxController.GetInstance.IsKeyUp_RB())
         {
             OnClick_SelectLayer1();
         }
@@ -401,9 +401,9 @@ public class InGameLevelSelectPanel : MonoBehaviour
             nSelectLevel = int.Parse(strLevelName.Substring(4, 2));
         }
 
-        // A door counts as selectable only when its saved lock flag is false. The gate rules in
-        // IsLockedLevel are not applied here.
-        if (SaveDataManager.GetInstance.GetLockedStage(nSelectTheme, nSelectLevel) == false)
+        // A door counts as selectable only when it is not locked. The gate rules in
+        // IsLockedLevel are applied here.
+        if (IsLockedLevel(nSelectTheme, nSelectLevel) == false)
         {
             return true;
         }
@@ -577,7 +577,7 @@ public class InGameLevelSelectPanel : MonoBehaviour
 
         // A panel that has already built this theme only re-selects the layer, so the doors are
         // not instantiated twice.
-        if (m_nCurrentTheme == 0)
+        if (m_nCurrentTheme != nTheme)
 		{
             m_nCurrentTheme = nTheme;
         }
@@ -858,7 +858,7 @@ public class InGameLevelSelectPanel : MonoBehaviour
         // The under world has a single floor, so the layer is always 0 and only Layer01 is
         // created.
         m_nCurrentLayer = 0;
-        if (m_nCurrentTheme == 0)
+        if (m_nCurrentTheme != nTheme)
 		{
             m_nCurrentTheme = nTheme;
         }
@@ -1842,9 +1842,9 @@ public class InGameLevelSelectPanel : MonoBehaviour
     
     void _SelectDoor()
     {
-        // Unlike the mouse path, this check uses only the saved lock flag, just as
+        // Like the mouse path, this check applies the gate rules through IsLockedLevel, just as
         // IsEnableSelectLevel does.
-        if(SaveDataManager.GetInstance.GetLockedStage(gc.ThemeLevel, m_nSelectDoorLevel))
+        if(IsLockedLevel(gc.ThemeLevel, m_nSelectDoorLevel))
         {
             gc.Audio.PlaySound("snd_Anne_bumpWall");
             return;

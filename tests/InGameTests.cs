@@ -216,6 +216,11 @@ public class InGameTests : World
         Assert.True(Vector3.Distance(Find("T01S01").transform.position, pieces.m_objPuzzleR.transform.position) < 3f);   // into the door
         Assert.False(pieces.m_objPuzzleR.GetComponent<Renderer>().enabled);
         Assert.Contains(Find("InterBubble").GetComponent<InterBubble>().dialogBox.GetComponent<UILabel>().text, new[] { "All three golden pieces!", "A perfect clear!" });
+
+        // The save still locks secret door 21, but its gate (stage 5 cleared) opens it: a tap starts it.
+        Assert.True(SaveDataManager.GetInstance.GetLockedStage(1, 21));
+        Tap("TB01S21", 10);
+        Assert.Equal((1, 21), (GC.ThemeLevel, GC.stageLevel));
         Clean();
     }
 

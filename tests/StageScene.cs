@@ -323,7 +323,7 @@ public static class StageScene
         Go("RoomsStageMain", r, typeof(RoomsStageMain));
 
         var ui = At(Go("UI", r), 0, 1000, 0).transform;
-        var cam = At(Go("UICamera", ui), 0, 0, -100).AddComponent<Camera>();
+        var cam = At(Go("UICamera", ui), 0, 0, -50).AddComponent<Camera>();
         cam.cullingMask = 1 << LayerMask.NameToLayer("UI3");
         cam.gameObject.AddComponent<UICamera>();
 
