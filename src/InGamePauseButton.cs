@@ -39,9 +39,14 @@ public class InGamePauseButton : MonoBehaviour {
             // so other colliders never block the gear.
             if (Physics.Raycast(m_UICamera.ScreenPointToRay(Input.mousePosition), out hit, m_UICamera.farClipPlane - m_UICamera.nearClipPlane, 1 << LayerMask.NameToLayer("UI3")))
             {
-                // A hit on another UI3 collider turns the highlight off, and keys are only read
-                // when the ray hits nothing.
-                OnShowHighLight(hit.collider.gameObject == this.gameObject);
+                // A hit on another UI3 collider turns the highlight off unless a key is held,
+                // and keys are read here as well.
+                bool bKeyPressed = Input.GetKey(KeyCode.Escape) || XBoxController.GetInstance.IsKeyPress_Start();
+                if (bKeyPressed)
+                {
+                    uiPanelManager.SendMessage("Escape");
+                }
+                OnShowHighLight(bKeyPressed || hit.collider.gameObject == this.gameObject);
             }
             else
             {
