@@ -68,6 +68,7 @@ public class InGamePuzzleProgressPanel : MonoBehaviour
         {
             SetPanelObjectSprite("PuzzleIconCostumeSprite", "ProgressBar_IconCostume_on");
             ShowEffectGetPresent(nPuzzleCount_Next);
+            bIsEnableCostume = true;
             UpdateCurrentPuzzleCount(nPuzzleCount_Next);
             // This uses the raw theme level plus one, with no wrap from 5 down to 1 as
             // UpdateNextPresentIcon does.
@@ -81,6 +82,7 @@ public class InGamePuzzleProgressPanel : MonoBehaviour
             string strSprieName = "ProgressBar_IconT" + nThemeNumber.ToString() + "_on";
             SetPanelObjectSprite("PuzzleIconUnlockNextThemeSprite", strSprieName);
             ShowEffectGetPresent(nPuzzleCount_Next);
+            bIsUnLockNextTheme = true;
             UpdateCurrentPuzzleCount(nPuzzleCount_Next);
             SetPanelObjectSprite("Image_IconNextPresentSprite", "ProgressBar_Mystery");
         }
@@ -88,6 +90,7 @@ public class InGamePuzzleProgressPanel : MonoBehaviour
         {
             SetPanelObjectSprite("PuzzleIconMysterySprite", "ProgressBar_Mystery_on");
             ShowEffectGetPresent(nPuzzleCount_Next);
+            bIsClearPerfect = true;
             // Passing true swaps the counter, arrow and next icon for the perfect text.
             RefreshProgressPanel(true);
             SetPanelObjectSprite("Image_IconNextPresentSprite", "None");
