@@ -80,9 +80,8 @@ public class InGameTimer : MonoBehaviour {
     {
         totalMin--;
 
-        // The minute count is allowed to reach -1 before the timer stops and the label resets to
-        // 0.
-        if(totalMin < 0)
+        // The timer stops when the minute count reaches 0, and the label shows 0.
+        if(totalMin <= 0)
         {
             timerStop = true;
             totalMin = 0;
