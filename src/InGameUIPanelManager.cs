@@ -420,6 +420,12 @@ public class InGameUIPanelManager : UIPanelManager
         uiPanels.TryGetValue("PauseMenuPanel", out tr);
         PauseMenuUI = tr.gameObject;
 
+        Transform clearTr = null;
+        if (uiPanels.TryGetValue("ClearPanel", out clearTr) && clearTr != null)
+        {
+            ClearMenuUI = clearTr.GetComponent<GameClear>();
+        }
+
         uiControl = GameObject.Find("gears_hide_button").GetComponent<InGameUIControl>();
 
         SaveDataManager sm = SaveDataManager.GetInstance;

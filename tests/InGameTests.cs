@@ -217,6 +217,14 @@ public class InGameTests : World
         Assert.False(pieces.m_objPuzzleR.GetComponent<Renderer>().enabled);
         Assert.Contains(Find("InterBubble").GetComponent<InterBubble>().dialogBox.GetComponent<UILabel>().text, new[] { "All three golden pieces!", "A perfect clear!" });
 
+        // The clear panel's stage select, then its Back: the clear menu again.
+        Panels.SelectStage();
+        Frames(40);
+        Panels.ClickBackMenu();
+        Frames(40);
+        Assert.Equal(InGameUIPanelManager.UIState.CLEARMENU, Panels.state);
+        Clean();
+
         // The save still locks secret door 21, but its gate (stage 5 cleared) opens it: a tap starts it.
         Assert.True(SaveDataManager.GetInstance.GetLockedStage(1, 21));
         Tap("TB01S21", 10);
