@@ -453,13 +453,14 @@ public class PlayStateManager : MonoBehaviour {
 	// P3 Hint
 	public void InitHint(){
 		LoadPlayStatesFromJSON();
-		// Integer division: 10 saved steps give 3 hints and the leftover step is never reached.
-		maxHintCount = hintPSList.Count/STEPS_PER_HINT;
+		// Integer division after the start snapshot: 10 saved steps give 3 hints.
+		maxHintCount = (hintPSList.Count - 1)/STEPS_PER_HINT;
 		usedHintCount = 0;
 	}
 
 	public void UseHint(){
 
+		if(isShowingHint) { return; }
 		if(RemainingHintCount <= 0) {
 			print("[PSM] No More Hints available!");
 			return;
