@@ -112,6 +112,7 @@ public class Room2Action
 			
 			default:
 				actorObj = GameObject.Find(_actor);
+				if (actorObj == null) return;
 				break;
 		}
 		
@@ -721,6 +722,7 @@ public class Room2Action
 			}
 		}
 	
+		if (obj == null) return;
 		Camera camList = GameObject.Find("UI").GetComponentInChildren<Camera>();
 		// Converts the world position to screen space through the main camera, then back into the
 		// UI camera's world space.
@@ -1004,11 +1006,12 @@ public class Room2Action
 		
 		Transform[] highlightTransformArr = new Transform[6];
 			
-		// Only marionetteList[0] is checked. The loop then reads all six slots.
+		// Only marionetteList[0] gates this block. The loop then skips any absent slot.
 		if (marionetteList[0] != null)
 		{
 			for (int i = 0; i < 6; i++)
 			{
+				if (marionetteList[i] == null) continue;
 				Transform[] childList = marionetteList[i].GetComponentsInChildren<Transform>();
 
 				foreach (Transform child in childList)
@@ -1086,7 +1089,8 @@ public class Room2Action
 				{
 					foreach (Transform _transform in highlightTransformArr)
 					{
-						_transform.GetComponent<Renderer>().enabled = false;
+						if (_transform != null)
+							_transform.GetComponent<Renderer>().enabled = false;
 					}
 				}
 			}
@@ -1130,7 +1134,8 @@ public class Room2Action
 				
 					foreach( Transform _transform in highlightTransformArr )
 					{
-						_transform.GetComponent<Renderer>().enabled = false;
+						if (_transform != null)
+							_transform.GetComponent<Renderer>().enabled = false;
 					}
 				}
 				
