@@ -123,8 +123,8 @@ public class RoomCounter : MonoBehaviour
             fO = -fO;
         }
 
-		counter_oneDigit.transform.DORotate(new Vector3(fE, 0, 0), 0.5f, RotateMode.FastBeyond360).SetEase(Ease.OutCubic);
-		counter_twoDigit.transform.DORotate(new Vector3(fO, 0, 0), 0.5f, RotateMode.FastBeyond360).SetEase(Ease.OutCubic);
+		counter_oneDigit.transform.DORotate(new Vector3(fE, 0, 0), 0.5f, RotateMode.LocalAxisAdd).SetEase(Ease.OutCubic);
+		counter_twoDigit.transform.DORotate(new Vector3(fO, 0, 0), 0.5f, RotateMode.LocalAxisAdd).SetEase(Ease.OutCubic);
 	}
 
 
@@ -146,12 +146,12 @@ public class RoomCounter : MonoBehaviour
 		float fRotation = m_fRotateDegreePerCount;
 
 		counter_oneDigit.transform.DOComplete();
-		counter_oneDigit.transform.DORotate(new Vector3(-fRotation, 0f, 0f), 0.5f, RotateMode.FastBeyond360);
+		counter_oneDigit.transform.DORotate(new Vector3(-fRotation, 0f, 0f), 0.5f, RotateMode.LocalAxisAdd);
 
 		if (m_nWheelNumber % 10 == 9)
 		{
 			counter_twoDigit.transform.DOComplete();
-			counter_twoDigit.transform.DORotate(new Vector3(-m_fRotateDegreePerCount, 0f, 0f), 0.5f, RotateMode.FastBeyond360);
+			counter_twoDigit.transform.DORotate(new Vector3(-m_fRotateDegreePerCount, 0f, 0f), 0.5f, RotateMode.LocalAxisAdd);
 		}
 	}
 

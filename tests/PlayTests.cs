@@ -71,12 +71,14 @@ public class PlayTests : World, IDisposable
         Until(() => field.mainCharacter == null);
         AssertClean();
 
-        // Cleared: play stops, the hero has left; two room moves are off the counter's first golden piece; the score
-        // counts two room moves, no object and two rooms entered; all three pieces and the next stage are saved.
+        // Cleared: play stops, the hero has left; two room moves are off the counter's first golden piece, and its
+        // units wheel (36 degrees a digit) turned one digit a move; the score counts two room moves, no object and
+        // two rooms entered; all three pieces and the next stage are saved.
         Assert.False(gc.isGameStart);
         Assert.Null(field.mainCharacter);
         RoomCounter counter = UnityEngine.Object.FindObjectOfType<RoomCounter>();
         Assert.Equal((2, 1, 3), (counter.m_nTotalMoveCount, counter.m_nWheelNumber, gc.PuzzleCount));
+        Assert.True(Quaternion.Angle(Quaternion.Euler(36, 0, 0), counter.counter_oneDigit.transform.rotation) < 0.1f);
         Assert.Equal((11875, 8750, 2750), (gc.GameScore.RoomMoveScore, gc.GameScore.ObjectScore, gc.GameScore.HeroMoveScore));
         Restart();
         SaveDataManager saved = SaveDataManager.GetInstance;

@@ -12,7 +12,7 @@ namespace DG.Tweening
         InCirc, OutCirc, InOutCirc, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce
     }
 
-    public enum RotateMode { Fast, FastBeyond360 }
+    public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
 
     // Each family after Linear is In, Out, InOut; Out and InOut are built from the family's In curve.
     internal static class EaseMath

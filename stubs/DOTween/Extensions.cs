@@ -29,9 +29,12 @@ namespace DG.Tweening
         public static Tweener DOLocalMove(this Transform tr, Vector3 to, float duration, bool snapping = false) =>
             DOTween.Add(tr, duration, () => tr.localPosition, v => tr.localPosition = snapping ? Round(v) : v, to, Lerp, Add);
 
-        // Fast turns each angle the short way round; FastBeyond360 turns through the full difference of the angles.
+        // Fast turns each angle the short way round; FastBeyond360 turns through the full difference of the angles;
+        // LocalAxisAdd adds the angles to the local rotation.
         public static Tweener DORotate(this Transform tr, Vector3 to, float duration, RotateMode mode = RotateMode.Fast) =>
-            DOTween.Add(tr, duration, () => tr.eulerAngles, v => tr.eulerAngles = v, to, mode == RotateMode.Fast
+            mode == RotateMode.LocalAxisAdd
+            ? DOTween.Add(tr, duration, () => tr.localRotation, q => tr.localRotation = q, Quaternion.Euler(to), (a, b, p) => a * Quaternion.Euler(to * p))
+            : DOTween.Add(tr, duration, () => tr.eulerAngles, v => tr.eulerAngles = v, to, mode == RotateMode.Fast
                 ? (a, b, p) => a + new Vector3(Mathf.DeltaAngle(a.x, b.x), Mathf.DeltaAngle(a.y, b.y), Mathf.DeltaAngle(a.z, b.z)) * p
                 : Lerp, Add);
 
