@@ -192,6 +192,9 @@ public class RoomInfo : MonoBehaviour
         }
 
         woodenDoll = false;
+        beTied = false;
+
+        tempID = "";
 
         // Start and goal both default to the clicked cell. startPoint also serves as the target
         // cell for CreateRoom and the window title.
@@ -459,18 +462,24 @@ public class RoomInfo : MonoBehaviour
 
         // wooden doll
         bool value0 = GUI.Toggle(new Rect(170, 80, 100, 20), woodenDoll, " Wooden Doll");
-        // Unlike the wall and exit handlers, this path and the doll-part, tie and event handlers
-        // call map.editRoom without a null check, so they expect a registered room to be open.
+        // Unlike the wall and exit handlers, the event handler calls map.editRoom without a null
+        // check, so it expects a registered room to be open.
         if (value0 != woodenDoll)
         {
             if (value0)
             {
-                map.editRoom.SetWoodenDollObject();
+                if (map.editRoom != null)
+                {
+                    map.editRoom.SetWoodenDollObject();
+                }
                 woodenDoll = value0;
             }
             else
             {
-                map.editRoom.DeleteWoodenDollObject();
+                if (map.editRoom != null)
+                {
+                    map.editRoom.DeleteWoodenDollObject();
+                }
                 woodenDoll = value0;
             }
         }
@@ -588,13 +597,19 @@ public class RoomInfo : MonoBehaviour
                     {
                         // Doll-part ids passed to the room are 1-based, matching
                         // PartsnumbersOfDoll.
-                        map.editRoom.AddDollParts(i + 1);
+                        if (map.editRoom != null)
+                        {
+                            map.editRoom.AddDollParts(i + 1);
+                        }
                         isSetDollParts[i] = true;
                     }
                 }
                 else
                 {
-                    map.editRoom.RemoveDollParts(i + 1);
+                    if (map.editRoom != null)
+                    {
+                        map.editRoom.RemoveDollParts(i + 1);
+                    }
                     isSetDollParts[i] = false;
                 }
             }
@@ -607,7 +622,10 @@ public class RoomInfo : MonoBehaviour
         {
             // Flips local state and pushes it to the room in the same frame, so both stay in sync.
             beTied = !beTied;
-            map.editRoom.SetChainLock(beTied);
+            if (map.editRoom != null)
+            {
+                map.editRoom.SetChainLock(beTied);
+            }
         }
 
         GUI.Label(new Rect(130, 410, 100, 20), "Evenr Room ID");
@@ -706,6 +724,19 @@ public class RoomInfo : MonoBehaviour
         if (woodenDoll)
         {
             editRoom.SetWoodenDollObject();
+        }
+
+        for (int i = 0; i < isSetDollParts.Length; ++i)
+        {
+            if (isSetDollParts[i])
+            {
+                editRoom.AddDollParts(i + 1);
+            }
+        }
+
+        if (beTied)
+        {
+            editRoom.SetChainLock(beTied);
         }
 
         if (hero)

@@ -109,7 +109,7 @@ public class MapTests : World, IDisposable
         Assert.Empty(tool.GetCreateRooms());
 
         // A 2 by 1 map: the width "+" button, then each empty cell's button opens the room window (at 740,160), where
-        // the wall buttons, the ANN, EXIT and Key toggles and "Create" are pressed; room 0's event id is typed in.
+        // the wall buttons, the ANN, EXIT, Key and Be tied toggles and "Create" are pressed; room 0's event id is typed in.
         Click(587, 657);
         Click(570, 370);                                    // cell 0,0
         Click(930, 195); Click(930, 365); Click(845, 280);  // up, down and left walls
@@ -119,6 +119,7 @@ public class MapTests : World, IDisposable
         Click(700, 370);                                    // cell 1,0
         Click(930, 195); Click(930, 365); Click(1020, 280); // up, down and right walls
         Click(940, 280);                                    // EXIT
+        Click(800, 600);                                    // Be tied
         Click(790, 635);
         Click(1220, 30);                                    // Save
         Assert.True(File.Exists(ToolMap));
@@ -133,7 +134,8 @@ public class MapTests : World, IDisposable
         Assert.Equal(new[] { 1, 0, 1, 1 }, rooms[0].GetRoomData().GetWall());
         Assert.Equal(new[] { 1, 1, 1, 0 }, rooms[1].GetRoomData().GetWall());
         Assert.Equal(new[] { 1200 }, rooms[0].GetRoomData().GetGeneralObject().Select(o => o.ID));
-        Assert.Equal(7, rooms[0].GetRoomData().GetEventRoomID());
+        Assert.Equal(new[] { 7, 0 }, rooms.Select(r => r.GetRoomData().GetEventRoomID()));   // room 1's own id, not room 0's
+        Assert.Equal(DataRoom.ROOM_ATTRIBUTE.BETIED, rooms[1].GetRoomData().GetAttribute());
         Assert.Same(rooms[0], tool.startRoom);
         Assert.Same(rooms[1], tool.exitRoom);
         var marks = (string[])typeof(MapTool).GetField("stageString", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tool);
