@@ -618,6 +618,10 @@ public class SettingPanel : MonoBehaviour
                 ClickCredit();
                 break;
 
+            case eOptionButtonType.OptionButton_ToggleFullScreen:   // Vibration
+                ClickToggleVibration();
+                break;
+
             case eOptionButtonType.OptionButton_Support:
                 ClickSupport();
                 break;
