@@ -42,7 +42,7 @@ public class SpeechBubble2 : MonoBehaviour {
 
         // 버블 크기 계산
         // 버블의 가로, 세로 비율에 따라 그만큼 늘려주는 코드
-        string[] lines = speechText.text.Split("\\n"[1]);
+        string[] lines = speechText.text.Split('\n');
         // Caps the visible lines; with five or more lines in the text only four are shown and the
         // bubble is sized for four.
         int maxLine = 4;
@@ -57,9 +57,9 @@ public class SpeechBubble2 : MonoBehaviour {
         // 비율을 다시 맞출 때에는 이 부분을 수정하면 됨
         if(speechText.relativeSize.x > 2.2f) {
             // Widths up to 2.2 keep scale 1; above that it grows by 0.42 per unit, so 2.2 gives
-            // 0.024 and 5 gives 1.2. Between 2.2 and about 4.5 the result is below 1, so the
-            // bubble gets narrower than at 2.2.
-            bubbleScaleX = speechText.relativeSize.x * 0.42f - 0.9f;
+            // 0.024 and 5 gives 1.2. Between 2.2 and about 4.5 the result is held at 1, so the
+            // bubble never gets narrower than at 2.2.
+            bubbleScaleX = Mathf.Max(1f, speechText.relativeSize.x * 0.42f - 0.9f);
         }
 
         // One line gives 1.0 and four lines give 2.2, each extra line adding 0.4.
