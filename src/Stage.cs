@@ -97,7 +97,7 @@ public class Stage : WoodenDollManager {
         if(dollBody != null)
         {
             WoodenDollBody dollBodyScript = dollBody.GetComponentInChildren<WoodenDollBody>();
-            Debug.Log("dollBodyScript : " + dollBodyScript + " , " + dollBodyScript.gameObject.name);
+            Debug.Log("dollBodyScript : " + dollBodyScript + " , " + (dollBodyScript != null ? dollBodyScript.gameObject.name : "null"));
             if(dollBodyScript != null)
                 dollBodyScript.linkedWoodenDoll.ActivateWoodenDoll();
 
