@@ -22,7 +22,7 @@ public class Subway : RoomObject
             return false;
         }
 
-        if( subway[1] == null )
+        if( subway[0] == null || subway[1] == null )
         {
             return false;
         }
