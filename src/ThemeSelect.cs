@@ -117,9 +117,9 @@ public class ThemeSelect : MonoBehaviour {
 		}
 		else if (gc.PlayedStageLevel == 24) {
 			gc.PlayedThemeLevel += 1;
-			// Stage level resets to 1 only when the new theme is below the last one; after the
+			// Stage level resets to 1 only when the new theme is not past the last one; after the
 			// last theme it is left at 24.
-			if (gc.PlayedThemeLevel < lastThemeLevel)
+			if (gc.PlayedThemeLevel <= lastThemeLevel)
 				gc.PlayedStageLevel = 1;
 		}
 
