@@ -38,7 +38,7 @@ public class UIPanelManager : MonoBehaviour, IQuitAction
                 {
                     if (setRecursive)
                     {
-                        t.gameObject.SetActive(true);
+                        t.gameObject.SetActiveRecursively(true);
                         if(panelName.Equals("FailedPanel") || panelName.Equals("PauseMenuPanel"))
                         {
                             tr = t;
