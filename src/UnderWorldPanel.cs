@@ -583,7 +583,7 @@ public class UnderWorldPanel : MonoBehaviour
 		GameContext GC					= GameContext.GetInstance;
 		// The button gate is closed during the selection and reopened after 2.5 s, so repeated A
 		// presses cannot restart a load.
-		if( !GC.UIButtonController.ButtonEnabled )
+		if( !GC.UIButtonController.enabled || !GC.UIButtonController.ButtonEnabled )
 			return;
 		GC.UIButtonController.SetButtonEnabled( false, false, 0.5f );
 		
@@ -591,7 +591,7 @@ public class UnderWorldPanel : MonoBehaviour
 
 		int nSelectTheme				= System.Int32.Parse( strThemeLevel.Substring( 1, 2 ) );
 		int nSelectLevel				= System.Int32.Parse( strThemeLevel.Substring( 4, 2 ) );
-		if( nSelectLevel > 0 )
+		if( nSelectLevel > 0 && IsEnableSelectLevel( strThemeLevel ) )
 		{
 			GC.ThemeLevel				= nSelectTheme;
 			GC.stageLevel				= nSelectLevel;
