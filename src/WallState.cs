@@ -30,7 +30,7 @@ public class WallState : MonoBehaviour
         myTransform = transform;
     }
 
-    private void FixedUpdate()
+    private void Update()
     {
         if (GameContext.GetInstance.stage == null)
         {
@@ -42,8 +42,7 @@ public class WallState : MonoBehaviour
             return;
         }
 
-        // Polls mouse input in FixedUpdate, so a press or release that falls between physics steps
-        // can be missed.
+        // Polls mouse input in Update, so every press and release is seen in the frame it occurs.
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit;
         if (Input.GetMouseButtonUp(0))
