@@ -89,7 +89,7 @@ public class WoodenDoll : Enemy
 	private void DisableGO()
 	{
 		// Kills tweens targeting this object without completing them, so OnMoveEnd is not called.
-		DOTween.Kill(gameObject, false);
+		DOTween.Kill(transform, false);
 		gameObject.SetActive(false);
 		IsNowMoving = false; //to prevent remaining pos not synchronized
 	}
@@ -407,7 +407,7 @@ public class WoodenDoll : Enemy
 	private void OnAttack()
 	{
 		print("OnAttack : " + m_eCurrState);
-		DOTween.Kill(gameObject, false);
+		DOTween.Kill(transform, false);
 
 		GameContext gameCtx = GameContext.GetInstance;
 		if(gameCtx.stage != null){
@@ -427,7 +427,7 @@ public class WoodenDoll : Enemy
 	{
 		IsNowMoving = false; //to prevent remaining pos not synchronized
 		
-		DOTween.Kill(gameObject, false);
+		DOTween.Kill(transform, false);
 		
 		Vector3 explodePos = myTransform.position;
 		// The explosion effect is raised 8.25 units, matching the -8 local offset the doll sits at
@@ -561,7 +561,7 @@ public class WoodenDoll : Enemy
 					}
 				}
 			}
-			break;
+			return false;
 			
 		case eWoodenDollMoveType.WoodenDollMove_Vertical :
 			{
@@ -594,7 +594,7 @@ public class WoodenDoll : Enemy
 					}
 				}
 			}
-			break;
+			return false;
 		}
 		
 		// Reached only for a move type neither case handles; such a move is allowed without a wall
@@ -994,7 +994,7 @@ public class WoodenDoll : Enemy
 		if(!gc.isAllRoomInPlace)
 			return ;
 		
-		DOTween.Kill(gameObject, false);
+		DOTween.Kill(transform, false);
 		
 		m_PrevRoom = null;
 		m_CurrRoom = GetBelongToRoom();

@@ -106,6 +106,19 @@ public class PlayTests : World, IDisposable
         Assert.Equal(1, SaveDataManager.GetInstance.GetGameOverCount());
     }
 
+    // The doll follows the hero's steps, but not through a wall: she walks right from A to B, and the doll stays in C.
+    [Fact]
+    public void TheWoodenDollDoesNotFollowTheHeroThroughAWall()
+    {
+        GameField field = Play("dollwall");
+        WoodenDoll doll = UnityEngine.Object.FindObjectOfType<WoodenDoll>();
+        StageScene.Click(RoomAt(1, 0).transform.position);
+        Until(() => RoomManager.GetInstance.GetFocusRoom() == RoomAt(1, 0));
+        Frames(60);
+        AssertClean();
+        Assert.Same(RoomAt(0, 1), doll.CurrRoom);
+    }
+
     // The hero stops at B's gold-locked door and takes B's key; with a gold key she then unlocks the door and clears
     // the stage, with a silver one the door stays shut.
     [Theory]
