@@ -221,9 +221,8 @@ public class WoodenDollBody : WoodenDollParts
 		{	
 			RoomManager RM = RoomManager.GetInstance;
 
-			// This runs when the focus room is either not moving or not rotating, not only when it
-			// is doing neither.
-			if(false == RM.GetFocusRoom().isMove || false == RM.GetFocusRoom().isRotate)
+			// This runs only when the focus room is neither moving nor rotating.
+			if(false == RM.GetFocusRoom().isMove && false == RM.GetFocusRoom().isRotate)
 			{
 				IdentifyOtherPartsInRoom();
 				resetRoom = false;
@@ -398,13 +397,15 @@ public class WoodenDollBody : WoodenDollParts
 		
 		// The count never goes down here, so a part that leaves does not lower it until
 		// ResetPostion or IdentifyOtherPartsInRoom zeroes it.
-		if(nToCount > partsCount) 
+		bool countRaised = nToCount > partsCount;
+		if(countRaised) 
 			partsCount = nToCount;
 		
 
 		if(partsCount == 6)
 		{
-			StartCoroutine(PrePareAwake());            
+			if(countRaised)
+				StartCoroutine(PrePareAwake());            
 		}
 		else
 		{
