@@ -13,6 +13,7 @@ public class eye_Blink : MonoBehaviour {
         // A random start up to the curve's key count keeps the eyes blinking out of step.
         pos = Random.Range(0f, (float)alphaCurve.length);
         alphaCurve.preWrapMode = WrapMode.Loop;
+        alphaCurve.postWrapMode = WrapMode.Loop;
     }
 	
 	void Start () {
