@@ -1,5 +1,5 @@
-// Jobs 10 and 11 and the trophy half of job 9: the trophy alarm, the trophy gallery with its music and illustration
-// pages, and the underworld levels behind their warning, on a main menu built as the scene holds it.
+// The trophy alarm, the trophy gallery with its music and illustration pages, and the underworld levels behind their
+// warning, on a main menu built as the scene holds it.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 8, 9 and 13: the in-game UI (pause menu, item bar's hint and undo, the lamp's map view, the level name, talk
+// The in-game UI (pause menu, item bar's hint and undo, the lamp's map view, the level name, talk
 // bubbles and a tutorial event, the pad), the stage clear (level select, puzzle progress, trophy) and the tutorial
 // stage, on the stage scene StageScene builds.
 using System;

@@ -1,5 +1,5 @@
-// Rooms and maps: the map tool (job 12: edit, save, load back, test-play), a stage's rooms built from its map (the
-// map half of job 6), and the rules they rest on (grid lookups, swap, object save ids, bad map files).
+// Rooms and maps: the map tool (edit, save, load back, test-play), a stage's rooms built from its map, and the rules
+// they rest on (swap, object save ids, bad map files).
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 6 and 7: playing a stage to its end through the game's own start of a stage and the player's swipes and
+// Playing a stage to its end through the game's own start of a stage and the player's swipes and
 // clicks (rooms slide, the hero walks, takes keys, clears or is caught; the counter, score and progress), and each
 // room object and the wooden doll doing their part, on small test maps (tests/maps/).
 using System;

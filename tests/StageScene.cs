@@ -387,7 +387,7 @@ public static class StageScene
         BuildMenus(ui);
     }
 
-    // ---- The in-game menus and the UI's buttons (jobs 8 and 9) ----
+    // ---- The in-game menus and the UI's buttons ----
 
     // A button on the UI camera's layer: a click sends message to target; a label and a sprite inside.
     static GameObject Button(string name, Transform parent, float x, float y, GameObject target, string message)

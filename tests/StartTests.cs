@@ -1,4 +1,4 @@
-// Jobs 1, 2, 3 and 14: the start, saving and loading progress, the settings panel with its notices, and audio;
+// The start, saving and loading progress, the settings panel with its notices, and audio;
 // plus the CSV and save-text rules they rest on.
 using System;
 using System.Collections.Generic;
