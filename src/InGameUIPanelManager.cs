@@ -420,10 +420,9 @@ public class InGameUIPanelManager : UIPanelManager
         uiPanels.TryGetValue("PauseMenuPanel", out tr);
         PauseMenuUI = tr.gameObject;
 
-        Transform clearTr = null;
-        if (uiPanels.TryGetValue("ClearPanel", out clearTr) && clearTr != null)
+        if (uiPanels.TryGetValue("ClearPanel", out tr))
         {
-            ClearMenuUI = clearTr.GetComponent<GameClear>();
+            ClearMenuUI = tr.GetComponent<GameClear>();
         }
 
         uiControl = GameObject.Find("gears_hide_button").GetComponent<InGameUIControl>();
