@@ -109,7 +109,8 @@ public class MapTests : World, IDisposable
         Assert.Empty(tool.GetCreateRooms());
 
         // A 2 by 1 map: the width "+" button, then each empty cell's button opens the room window (at 740,160), where
-        // the wall buttons, the ANN, EXIT, Key and Be tied toggles and "Create" are pressed; room 0's event id is typed in.
+        // the wall buttons, the ANN, EXIT, Key and Be tied toggles and "Create" are pressed; room 0's event id is typed
+        // in.
         Click(587, 657);
         Click(570, 370);                                    // cell 0,0
         Click(930, 195); Click(930, 365); Click(845, 280);  // up, down and left walls

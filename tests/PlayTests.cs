@@ -110,7 +110,7 @@ public class PlayTests : World, IDisposable
     [Fact]
     public void TheWoodenDollDoesNotFollowTheHeroThroughAWall()
     {
-        GameField field = Play("dollwall");
+        Play("dollwall");
         WoodenDoll doll = UnityEngine.Object.FindObjectOfType<WoodenDoll>();
         StageScene.Click(RoomAt(1, 0).transform.position);
         Until(() => RoomManager.GetInstance.GetFocusRoom() == RoomAt(1, 0));
