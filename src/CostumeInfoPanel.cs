@@ -3,7 +3,7 @@ using UnityEngine;
 public class CostumeInfoPanel : MonoBehaviour
 {
     /// <summary>
-    /// Shown X is −40; the panel starts 100 units to the right and OnShow slides it to X 0.
+    /// Shown X is −40; the panel starts 100 units to the right and OnShow slides it to −40.
     /// </summary>
     [System.NonSerialized]
     private Vector3 m_vShowPos = new Vector3(-40f, -11f, 0f);
@@ -59,7 +59,7 @@ public class CostumeInfoPanel : MonoBehaviour
 		if( m_uiAnimation != null )
 		{
 			m_uiAnimation.MoveUI(
-				new Vector3( 0f, m_vShowPos.y, 0f ),
+				new Vector3( m_vShowPos.x, m_vShowPos.y, 0f ),
 				0.5f,
 				iTween.EaseType.easeOutExpo,
 				0f,

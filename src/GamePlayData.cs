@@ -80,6 +80,12 @@ public class GamePlayData : IData
         base.SetData<T>(key, value);
     }
 
+    public void SetDataToCloud<T>(DATATYPE datatype, T value, int index = -1)
+    {
+        string key = GenerateKey(datatype, index);
+        base.SetDataCloud<T>(key, value);
+    }
+
     public void Save()
     {
         // The gold puzzle total is refreshed before exporting so the saved snapshot includes it.
@@ -126,7 +132,7 @@ public class GamePlayData : IData
         }
         this.SetData<string>(DATATYPE.SCREEN_SIZE, "0");
         this.SetData<string>(DATATYPE.ENABLE_CLOUDSAVE, "0");
-        this.SetData<string>(DATATYPE.LAST_SAVE_DATE, System.DateTime.Now.ToString());
+        this.SetData<string>(DATATYPE.LAST_SAVE_DATE, System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         // Only theme 1 starts open. Themes 2 to 8 start locked.
         this.SetData<int>(DATATYPE.THEME_OPEN, 1, 1);

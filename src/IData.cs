@@ -28,6 +28,11 @@ public class IData
         localData[key] = value.ToString();
     }
 
+    public void SetDataCloud<T>(string key, T value)
+    {
+        cloudData[key] = value.ToString();
+    }
+
     // No key or cipher exists for encrypt, so the text is plain under both values.
     public string ExportSaveData(bool encrypt = false)
     {

@@ -502,12 +502,12 @@ public class MapTool : MonoBehaviour
                             break;
                     }
                     costumeCurrentName = costumeCurrent.ToString();
+                    mapTemplate.Costume = costumeCurrent;
 
                     GameObject heroObject = GameObject.Find("Ann(Clone)");
                     if( heroObject != null )
                     {
                         objectFactory.ChangeHeroCostume(heroObject, costumeCurrent);
-                        mapTemplate.Costume = costumeCurrent;
                     }
                     else
                     {

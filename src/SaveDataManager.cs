@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -71,11 +72,11 @@ public class SaveDataManager
     public bool GetCloudSaveState() { if (gameData.GetData(GamePlayData.DATATYPE.ENABLE_CLOUDSAVE) == "0") return false; Debug.Log("ENABLE_CLOUDSAVE : " + gameData.GetData(GamePlayData.DATATYPE.ENABLE_CLOUDSAVE)); return true; }
     
     /// <summary>
-    /// Stored with the current culture's format, so GetLastSaveDate can parse it back only under a
-    /// culture that reads the same format.
+    /// Stored in the invariant culture's format, so it parses back the same under any device
+    /// culture.
     /// </summary>
-    public void SetLastSaveDate() { Debug.Log("SetLastSaveDate() : " + DateTime.Now.ToString()); gameData.SetData(GamePlayData.DATATYPE.LAST_SAVE_DATE, DateTime.Now.ToString(), -1); }
-    public DateTime GetLastSaveDate() { return DateTime.Parse(gameData.GetData(GamePlayData.DATATYPE.LAST_SAVE_DATE)); }
+    public void SetLastSaveDate() { Debug.Log("SetLastSaveDate() : " + DateTime.Now.ToString()); gameData.SetData(GamePlayData.DATATYPE.LAST_SAVE_DATE, DateTime.Now.ToString(CultureInfo.InvariantCulture), -1); }
+    public DateTime GetLastSaveDate() { return DateTime.Parse(gameData.GetData(GamePlayData.DATATYPE.LAST_SAVE_DATE), CultureInfo.InvariantCulture); }
 
     /// <summary>
     /// The ratio is written under the ENABLE_CLOUDSAVE key of systemData, so it shares that slot.
@@ -92,18 +93,19 @@ public class SaveDataManager
     public LanguageState GetGameLanguage()
     {
         LanguageState state = LanguageState.Default;
-        // Any unmatched text, including names such as Russian or Portuguese that this switch
-        // leaves out, falls back to Default.
+        // Any unmatched text falls back to Default.
         switch (gameData.GetData(GamePlayData.DATATYPE.LANGUAGE))
         {
             case "Korean": state = LanguageState.Korean; break;
             case "English": state = LanguageState.English; break;
+            case "Russian": state = LanguageState.Russian; break;
             case "German": state = LanguageState.German; break;
             case "French": state = LanguageState.French; break;
             case "Japanese": state = LanguageState.Japanese; break;
             case "Chinese_Sim": state = LanguageState.Chinese_Sim; break;
             case "Chinese_Tra": state = LanguageState.Chinese_Tra; break;
             case "Spanish": state = LanguageState.Spanish; break;
+            case "Portuguese": state = LanguageState.Portuguese; break;
             case "Default": state = LanguageState.Default; break;
         }
         return state;
@@ -289,8 +291,8 @@ public class SaveDataManager
     }
 
     /// <summary>
-    /// Same sum as SetTotalGoldPuzzle but read from the parsed cloud copy. The result is still
-    /// written to the local total.
+    /// Same sum as SetTotalGoldPuzzle but read from the parsed cloud copy, and written to the cloud
+    /// copy's total.
     /// </summary>
     public void SetTotalGoldPuzzleFromCloud()
     {
@@ -313,7 +315,7 @@ public class SaveDataManager
                     totalGold += Convert_StringToInt(gameData.GetDataFromCloud(GamePlayData.DATATYPE.STAGE_GOLDPUZZLE, i * 100 + j));
             }
         }
-        gameData.SetData(GamePlayData.DATATYPE.CONDITION_TOTAL_GOLDPUZZLE, totalGold, -1);
+        gameData.SetDataToCloud(GamePlayData.DATATYPE.CONDITION_TOTAL_GOLDPUZZLE, totalGold, -1);
     }
 
     // 골드 스타를 리턴.
@@ -823,8 +825,7 @@ public class SaveDataManager
     public int GetTotalGoldPuzzleFromCloud()
     {
         this.SetTotalGoldPuzzleFromCloud();
-        // Reads the cloud total at index 1. The recompute above writes its result only to the
-        // local total.
+        // Reads the cloud total that the recompute above wrote.
         int goldPuzzle = Convert_StringToInt(gameData.GetDataFromCloud(GamePlayData.DATATYPE.CONDITION_TOTAL_GOLDPUZZLE, 1));
         Debug.Log("GetTotalGoldPuzzleFromCloud : " + goldPuzzle);
         return goldPuzzle;
@@ -840,7 +841,7 @@ public class SaveDataManager
         // A missing cloud date returns DateTime.MinValue. A non-null value that fails to parse
         // still throws.
         if (date != null)
-            return DateTime.Parse(date);
+            return DateTime.Parse(date, CultureInfo.InvariantCulture);
         else
             return DateTime.MinValue;
     }

@@ -46,11 +46,11 @@ public class StageName {
     }
 
     /// <summary>
-    /// The state argument is not read; the path again comes from LocalizationScript, and the table
-    /// is cleared first so reloading after a language change does not throw on duplicate keys.
+    /// Reads the given language's names; the table is cleared first so reloading after a language
+    /// change does not throw on duplicate keys.
     /// </summary>
     public void ReadFileManual(LanguageState state) {
-        CSVLoader loader = new CSVLoader("Data/" + LocalizationScript.GetLocalizePath() + fileName);
+        CSVLoader loader = new CSVLoader("Data/" + LocalizationScript.GetLocalizePathManual(state) + fileName);
         nameTable.Clear();
         int index = 0;
         string name = "";

@@ -293,6 +293,7 @@ public class GalleryTests : World
         Press(warning.transform.Find("Confirm").gameObject);
         Frames(5);
         Assert.Equal(0, SaveDataManager.GetInstance.GetUnderworldWarningLock(1));
+        Assert.Equal(-40f, costumeName.transform.parent.parent.localPosition.x, 3);   // the costume panel slid in
         Assert.False(warning.activeSelf);
         ClickOn("T05S01");
         Frames(70);

@@ -122,6 +122,9 @@ public class MapTests : World, IDisposable
         Click(940, 280);                                    // EXIT
         Click(800, 600);                                    // Be tied
         Click(790, 635);
+        foreach (var shop in new[] { "ann", "student", "pajamas" }) StageScene.Prefab("HeroCostume/ShopCostume/" + shop);
+        Click(475, 60); Click(550, 85);                     // the costume button, then HIGHSCHOOLGIRL
+        Click(475, 60); Click(450, 85);                     // and back to DEFAULT
         Click(1220, 30);                                    // Save
         Assert.True(File.Exists(ToolMap));
         Assert.Null(EngineLoop.LastException);
@@ -138,6 +141,7 @@ public class MapTests : World, IDisposable
         Assert.Equal(new[] { 7, 0 }, rooms.Select(r => r.GetRoomData().GetEventRoomID()));   // room 1's own id, not room 0's
         Assert.Equal(DataRoom.ROOM_ATTRIBUTE.BETIED, rooms[1].GetRoomData().GetAttribute());
         Assert.Same(rooms[0], tool.startRoom);
+        Assert.Equal(HeroCostume.DEFAULT, tool.mapTemplate.Costume);
         Assert.Same(rooms[1], tool.exitRoom);
         var marks = (string[])typeof(MapTool).GetField("stageString", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tool);
         Assert.Equal(new[] { "23(X)B", "24(O)B" }, marks.Skip(22).Take(2));

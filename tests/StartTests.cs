@@ -2,6 +2,7 @@
 // plus the CSV and save-text rules they rest on.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
@@ -69,6 +70,30 @@ public class StartTests : World
             Assert.Equal((2, 2, 3), (sdm.GetGoldenPuzzle(1, 3), sdm.GetTotalGoldPuzzle(), sdm.GetLastPlayLevel()));
             Assert.Equal((false, true), (sdm.GetLockedStage(1, 4), sdm.GetLockedStage(1, 5)));
             Assert.False(sdm.GetPushState());
+
+            // The upload text, read back as the cloud copy on a device with another culture; a piece more is
+            // then found here, and the cloud's count leaves the local total as it is.
+            new GameObject("ScreenDebug", typeof(Canvas)).AddComponent<ScreenDebug>();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                sdm.SetLastSaveDate();
+                string upload = sdm.GetUserSaveData();
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                sdm.ParseDataFromCloud(upload, false);
+                Assert.InRange(sdm.GetLastSaveDateFromCloud(), DateTime.Now.AddMinutes(-1), DateTime.Now);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
+            GameContext.GetInstance.stageLevel = 4;
+            sdm.SetGoldenPuzzle(1);
+            Assert.Equal(2, sdm.GetTotalGoldPuzzleFromCloud());
+            written.ImportSaveData(sdm.GetUserSaveData());
+            Assert.Equal("3", written.GetData("CONDITION_TOTAL_GOLDPUZZLE"));
+
+            sdm.SetGameLanguage(LanguageState.Portuguese);
+            Restart();
+            Assert.Equal(LanguageState.Portuguese, SaveDataManager.GetInstance.GetGameLanguage());
         }
         finally { Application.systemLanguage = system; }
     }

@@ -42,6 +42,7 @@ namespace UnityEngine
             RunCoroutines(Phase.Update);
             RunInvokes();
             Broadcast("LateUpdate");
+            Event.current.used = false;
             Broadcast("OnGUI");
             RunCoroutines(Phase.EndOfFrame);
             DestroyPending();

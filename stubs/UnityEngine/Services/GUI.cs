@@ -2,20 +2,21 @@
 // controls answer the injected mouse: a control is clicked when mouse button 0 went down this frame
 // inside its Rect, in GUI coordinates (y from the top, relative to the enclosing groups and windows).
 // OnGUI runs once a frame, so Event.current reports that frame's mouse event: MouseUp, else MouseDown,
-// else Repaint. A click in a text field gives it the keyboard (a click elsewhere takes it away): it takes
-// Input.inputString and Backspace.
+// else Repaint, and Used once a button took the click. A click in a text field gives it the keyboard (a
+// click elsewhere takes it away): it takes Input.inputString and Backspace.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum EventType { MouseDown = 0, MouseUp = 1, Repaint = 7 }
+    public enum EventType { MouseDown = 0, MouseUp = 1, Repaint = 7, Used = 12 }
 
     public enum FocusType { Keyboard = 1, Passive = 2 }
 
     public class Event
     {
         public static Event current { get; } = new Event();
-        public EventType type => Input.GetMouseButtonUp(0) ? EventType.MouseUp : Input.GetMouseButtonDown(0) ? EventType.MouseDown : EventType.Repaint;
+        internal bool used;
+        public EventType type => used ? EventType.Used : Input.GetMouseButtonUp(0) ? EventType.MouseUp : Input.GetMouseButtonDown(0) ? EventType.MouseDown : EventType.Repaint;
         public EventType GetTypeForControl(int controlID) => type;
     }
 
@@ -41,7 +42,12 @@ namespace UnityEngine
 
         static bool Clicked(Rect r) => Input.GetMouseButtonDown(0) && MouseX >= r.x && MouseX < r.x + r.width && MouseY >= r.y && MouseY < r.y + r.height;
 
-        public static bool Button(Rect position, string text) => Clicked(position);
+        public static bool Button(Rect position, string text)
+        {
+            if (!Clicked(position)) return false;
+            Event.current.used = true;
+            return true;
+        }
         public static void Label(Rect position, string text) { }
         public static bool Toggle(Rect position, bool value, string text) => Clicked(position) ? !value : value;
         public static string TextField(Rect position, string text) => TextArea(position, text, int.MaxValue);
