@@ -122,6 +122,7 @@ public class MapTests : World, IDisposable
         Click(940, 280);                                    // EXIT
         Click(800, 600);                                    // Be tied
         Click(790, 635);
+        // The costume shop's hero and outfits (engine content): a costume change in the tool puts them in her place.
         foreach (var shop in new[] { "ann", "student", "pajamas" }) StageScene.Prefab("HeroCostume/ShopCostume/" + shop);
         Click(475, 60); Click(550, 85);                     // the costume button, then HIGHSCHOOLGIRL
         Click(475, 60); Click(450, 85);                     // and back to DEFAULT
